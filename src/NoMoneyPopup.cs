@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dordevel;
 using UnityEngine.UI;
-using Localization;
 
 /// <summary>
 /// Popup shown when the player lacks a currency; the title text and icon depend on which

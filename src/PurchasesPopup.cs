@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Dordevel;
-using Localization;
 
 /// <summary>
 /// Shared popup for finished purchases; one instance is reused by every caller.

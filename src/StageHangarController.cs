@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Dordevel;
 using UnityEngine.UI;
-using Localization;
 
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 
 using Dordevel;
 using UnityEngine.UI;
-using Localization;
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using SmartLocalization;
 
 using UnityEngine;
 using UnityEngine.UI;

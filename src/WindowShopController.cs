@@ -7,7 +7,6 @@ using UnityEngine.UI;
 
 using Dordevel;
 
-using SmartLocalization;
 
 /// <summary>
 /// Shop popup with three tabs (money, premium, fuel); rows are rebuilt from MoneyList each time a

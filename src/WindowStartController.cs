@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using SmartLocalization;
 
 /// <summary>
 /// Title screen; only the button labels are localized, and show/hide just toggle the object.

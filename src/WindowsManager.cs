@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SmartLocalization;
 using System.Collections.Generic;
 
 using Dordevel;
