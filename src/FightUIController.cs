@@ -56,8 +56,8 @@ using UnityStandardAssets.ImageEffects;
 		private Constants.Weapons choosenWeapon;
 		private EventTrigger triggerMachineGun;
 		private EventTrigger triggerOtherWeapon;
-		private int[] ammoCount;
-		private int[] initAmmoCount;
+		private int[] ammoCount = new int[System.Enum.GetValues(typeof(Constants.Weapons)).Length];
+		private int[] initAmmoCount = new int[System.Enum.GetValues(typeof(Constants.Weapons)).Length];
 		private IDrone drone;
 		private WeaponController droneFire;
 

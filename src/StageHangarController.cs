@@ -47,6 +47,7 @@ public class StageHangarController : IWindow
 			PrefBuyIcon = SFun.getChildGameObject(PrefObject, "hangar_inner_buy_icon").GetComponent<Image>();
 			PrefLine = SFun.getChildGameObject(PrefObject, "hangar_inner_line").GetComponent<HungarInnerLine>();
         }
+        currentList = HangarPrefs.Params;
     }
 
     public override void Show()

@@ -13,11 +13,20 @@ namespace Dordevel.Purchasing
 
         void Start()
         {
+            if (!IsInitialized())
+                InitializePurchasing();
         }
 
 
+        /// <summary>
+        /// Registers every Purchases.list entry with the store, its title as the product id.
+        /// </summary>
         public void InitializePurchasing()
         {
+            var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+            foreach (Purchases.Purchase purchase in Purchases.list)
+                builder.AddProduct(purchase.title, purchase.consumable ? ProductType.Consumable : ProductType.NonConsumable);
+            UnityPurchasing.Initialize(this, builder);
         }
 
 
@@ -33,6 +42,10 @@ namespace Dordevel.Purchasing
         /// </summary>
         public void BuyProductID(string productId)
         {
+            if (IsInitialized())
+                m_StoreController.InitiatePurchase(productId);
+            else
+                Debug.Log("BuyProductID " + productId + ": purchasing is not initialized");
         }
 
 
@@ -47,11 +60,22 @@ namespace Dordevel.Purchasing
 
         public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
         {
+            m_StoreController = controller;
+            m_StoreExtensionProvider = extensions;
+            foreach (Purchases.Purchase purchase in Purchases.list)
+            {
+                Product product = controller.products.WithID(purchase.title);
+                if (product != null)
+                    purchase.SetPrice(product.metadata.localizedPriceString);
+            }
         }
 
 
         public void OnInitializeFailed(InitializationFailureReason error)
         {
+            Debug.Log("Purchasing initialization failed: " + error);
+            foreach (Purchases.Purchase purchase in Purchases.list)
+                purchase.FailInit();
         }
 
 
@@ -61,12 +85,24 @@ namespace Dordevel.Purchasing
         /// </summary>
         public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
         {
+            Purchases.Purchase purchase = Find(args.purchasedProduct.definition.id);
+            if (purchase != null)
+                purchase.Success();
             return PurchaseProcessingResult.Complete;
         }
 
 
         public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
         {
+            Debug.Log("Purchase of " + product.definition.id + " failed: " + failureReason);
+            Purchases.Purchase purchase = Find(product.definition.id);
+            if (purchase != null)
+                purchase.Fail();
+        }
+
+        private static Purchases.Purchase Find(string productId)
+        {
+            return Array.Find(Purchases.list, p => p.title == productId);
         }
 
         private static void ResultCallback(bool result)

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// A vehicle (tank, helicopter, train) that takes damage and is destroyed for its price. While isDisabled
+/// (set by the EMP) its guns stop.
+/// </summary>
+public class VechicleController : MapActiveObject, IDestroyableEnemy
+{
+    public bool isEnemy;
+    public bool isDisabled;
+    public float health = 100;
+    public long price = 100;
+
+    private float _maxHealth;
+
+    void Awake()
+    {
+        _maxHealth = health;
+    }
+
+    public GameObject GetGameObject()
+    {
+        return gameObject;
+    }
+
+    public long GetPrice()
+    {
+        return price;
+    }
+
+    public bool IsEnemy()
+    {
+        return isEnemy;
+    }
+
+    public float GetHealthProc()
+    {
+        return health / _maxHealth;
+    }
+
+    /// <summary>
+    /// At 0 health: an explosion, ObjectDied once, then Destroy.
+    /// </summary>
+    public void Hit(float damage)
+    {
+        if (health <= 0)
+            return;
+        health -= damage;
+        if (health > 0)
+            return;
+        WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, transform.position, Vector3.one);
+        WorldManager.instance.ObjectDied(this);
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,112 @@
+// Stand-in for UnityEngine.Purchasing (Unity IAP billing). There is no store here: initializing
+// succeeds at once with the builder's products and no prices; a purchase answers unpaid
+// (OnPurchaseFailed) unless a test has set UnityPurchasing.pays, then it is processed as paid.
+using System.Collections.Generic;
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, UserCancelled, PaymentDeclined, Unknown }
+    public enum PurchaseProcessingResult { Complete, Pending }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+        void InitiatePurchase(string productId);
+    }
+
+    public interface IExtensionProvider { }
+
+    public class ProductDefinition
+    {
+        public string id { get; }
+        public ProductType type { get; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+    }
+
+    public class ProductMetadata
+    {
+        public string localizedPriceString { get; } = "";
+    }
+
+    public class Product
+    {
+        public ProductDefinition definition { get; }
+        public ProductMetadata metadata { get; } = new ProductMetadata();
+        public bool availableToPurchase => true;
+        public Product(ProductDefinition definition) { this.definition = definition; }
+    }
+
+    public class ProductCollection
+    {
+        public Product[] all { get; }
+        public ProductCollection(Product[] all) { this.all = all; }
+        public Product WithID(string id) { return System.Array.Find(all, p => p.definition.id == id); }
+    }
+
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct { get; }
+        public PurchaseEventArgs(Product product) { purchasedProduct = product; }
+    }
+
+    public interface IPurchasingModule { }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            products.Add(new ProductDefinition(id, type));
+            return this;
+        }
+    }
+
+    public static class UnityPurchasing
+    {
+        /// <summary>Not Unity's: the stand-in's switch, off by default; when a test turns it on, purchases are paid.</summary>
+        public static bool pays;
+
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            var products = builder.products.ConvertAll(d => new Product(d)).ToArray();
+            var store = new Store(listener, new ProductCollection(products));
+            listener.OnInitialized(store, store);
+        }
+
+        class Store : IStoreController, IExtensionProvider
+        {
+            readonly IStoreListener listener;
+            public ProductCollection products { get; }
+
+            public Store(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
+
+            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
+
+            public void InitiatePurchase(Product product)
+            {
+                Debug.Log("store: purchase " + product.definition.id + (pays ? " paid" : " unpaid"));
+                if (pays) listener.ProcessPurchase(new PurchaseEventArgs(product));
+                else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            }
+        }
+    }
+}
