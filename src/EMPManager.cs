@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class EMPManager : MonoBehaviour
 {
-    public float radius = 100f;
+    public float radius = 250f;
     public float duration = 10f;
 
     public void Shot(Vector3 from)

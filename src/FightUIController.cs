@@ -566,13 +566,12 @@ using UnityStandardAssets.ImageEffects;
 							// 50 becomes 2500, and a target 30 units right and 40 up gives 900 +
 							// 1600 = 2500, which is not under it.
 							var distance = (pos - cross.anchoredPosition).sqrMagnitude;
-							// Once the current lock target has been passed, every later in-range
-							// vehicle overwrites foundTarget, because foundTarget == locked still
-							// holds. The loop stops early only when the locked vehicle itself is
-							// found in range again.
+							// The in-range vehicle nearest the cross wins. The loop stops early when
+							// the locked vehicle itself is found in range again.
 							if (distance < locatedDistance || foundTarget == locked) {
 								if (distance < maxLockDistance2) {
 									foundTarget = vechicles[i].gameObject;
+									locatedDistance = distance;
 									lockerCursorRT.anchoredPosition = cross.anchoredPosition;
 									if (foundTarget == locked) {
 										break;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class RocketController : MonoBehaviour
 {
-    public float speed = 80f;
+    public float speed = 100f;
     public float turnSpeed = 3f;
     public float radius = 8f;
     public float lifeTime = 6f;

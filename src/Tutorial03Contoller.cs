@@ -44,10 +44,10 @@ public class Tutorial03Contoller : ITutorialContoller
         PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketSimple, 100);
         PlayerInfo.SetWeaponAmmo(Constants.Weapons.Explosive, 200);
         PlayerInfo.SetWeaponAmmo(Constants.Weapons.Shotgun, 200);
-        WorldManager.instance.fightUI.SetWeapon(Constants.Weapons.RocketSimple);
         // ReadAmmo must come after SetWeaponAmmo so the fight UI picks up the new counts before
         // UpdateUI redraws.
         WorldManager.instance.fightUI.ReadAmmo();
+        WorldManager.instance.fightUI.SetWeapon(Constants.Weapons.RocketSimple);
         WorldManager.instance.fightUI.UpdateUI();
 
         WorldManager.instance.fightUI.GetJoystick().ResetTarget();

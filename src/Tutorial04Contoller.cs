@@ -27,9 +27,9 @@ public class Tutorial04Contoller : ITutorialContoller
         PlayerInfo.ResetAmmo();
 
         PlayerInfo.SetWeaponAmmo(Constants.Weapons.Bomb, 100);
-        WorldManager.instance.fightUI.SetWeapon(Constants.Weapons.Bomb);
 
         WorldManager.instance.fightUI.ReadAmmo();
+        WorldManager.instance.fightUI.SetWeapon(Constants.Weapons.Bomb);
         WorldManager.instance.fightUI.UpdateUI();
     }
 

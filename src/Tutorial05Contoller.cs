@@ -38,8 +38,8 @@ public class Tutorial05Contoller : ITutorialContoller
         // move to.
         PlayerInfo.SetWeaponAmmo(Constants.Weapons.AirSupport, 30);
 
-        WorldManager.instance.fightUI.SetWeapon(Constants.Weapons.RocketSimple);
         WorldManager.instance.fightUI.ReadAmmo();
+        WorldManager.instance.fightUI.SetWeapon(Constants.Weapons.RocketSimple);
         WorldManager.instance.fightUI.UpdateUI();
 
         WorldManager.instance.fightUI.GetJoystick().ResetTarget();

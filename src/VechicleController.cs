@@ -8,7 +8,7 @@ public class VechicleController : MapActiveObject, IDestroyableEnemy
 {
     public bool isEnemy;
     public bool isDisabled;
-    public float health = 100;
+    public float health = 30;
     public long price = 100;
 
     private float _maxHealth;

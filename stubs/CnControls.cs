@@ -14,7 +14,7 @@ namespace CnControls
 
     public static class CnInputManager
     {
-        static readonly List<VirtualAxis> axes = new List<VirtualAxis>();
+        internal static readonly List<VirtualAxis> axes = new List<VirtualAxis>();
 
         public static void RegisterVirtualAxis(VirtualAxis virtualAxis) { axes.Add(virtualAxis); }
         public static void UnregisterVirtualAxis(VirtualAxis virtualAxis) { axes.Remove(virtualAxis); }

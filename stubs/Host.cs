@@ -76,6 +76,11 @@ namespace UnityEngine
             Resources.Reset();
             SceneManager.Reset();
             Input.acceleration = new Vector3(0, 0, -1);
+            UnityEngine.Purchasing.UnityPurchasing.pays = false;
+            UnityEngine.Advertisements.Advertisement.ready = false;
+            UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Finished;
+            GoogleMobileAds.Api.AdRequest.fills = false;
+            CnControls.CnInputManager.axes.Clear();
         }
     }
 }

@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
+        internal float length;
     }
 
     public class AudioSource : Behaviour

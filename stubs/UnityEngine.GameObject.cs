@@ -43,8 +43,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            Walk(includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>() =>
+            Walk(false).SelectMany(go => go.components.OfType<T>()).ToArray();
 
         internal Component Attach(Component c) {
             c.owner = this;
@@ -90,7 +90,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 
         public T GetComponentInParent<T>() {
             for (Transform t = transform; t != null; t = t.parent) {

@@ -5,13 +5,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        internal Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         /// <summary>World centre and half size of the box.</summary>
         internal virtual (Vector3, Vector3) Box(Vector3 center, Vector3 size) {
@@ -56,7 +54,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform => collider.transform;
     }
 
     public class Rigidbody : Component
@@ -66,16 +63,13 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
-            if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force *= Time.fixedDeltaTime;
-            velocity += force;
-        }
+        /// <summary>A force over one fixed step.</summary>
+        public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
     }
 
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
         static IEnumerable<Collider> Active => Object.FindObjectsOfType<Collider>().Where(c => c.enabled);

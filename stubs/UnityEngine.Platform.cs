@@ -7,9 +7,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
+        public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogException(Exception exception) { LogError(exception); }
+        internal static void LogException(Exception exception) { LogError(exception); }
     }
 
     public static class PlayerPrefs
@@ -26,8 +26,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void Save() { }
     }
 
     public static class Input
