@@ -86,7 +86,6 @@ public class TutorialTests {
         Assert.True(found == expected.Length, string.Join(" | ", seen));
         Assert.True(ui.missionCompletePopup.activeSelf);
         Assert.Equal(MissionList.MissionState.Completed, MissionList.GetState(scene));
-        Assert.Fail(string.Join(" | ", seen));
     }
 
     [Fact]
