@@ -63,12 +63,13 @@ public class BulletController : MonoBehaviour
 
     /// <summary>
     /// Moves a shot by distance along direction and reports what it met on the way, if anything.
-    /// A shot passes its own side: the player's shots the drone, enemy shots the enemies.
+    /// The ray starts one step back, so a target that moved onto the shot is met too. A shot
+    /// passes its own side: the player's shots the drone, enemy shots the enemies.
     /// </summary>
     public static bool Fly(Transform shot, Vector3 direction, float distance, out RaycastHit hit)
     {
         int mask = WorldManager.HitLayerMask & ~(1 << 9 | 1 << 10 | 1 << (shot.gameObject.layer == 10 ? 11 : 8));
-        if (Physics.Raycast(shot.position, direction, out hit, distance, mask))
+        if (Physics.Raycast(shot.position - direction * distance, direction, out hit, distance * 2, mask))
         {
             shot.position = hit.point;
             return true;
