@@ -38,9 +38,6 @@ public class BuildingController : MapActiveObject, IDestroyableEnemy
         return health / _maxHealth;
     }
 
-    /// <summary>
-    /// At 0 health: an explosion, ObjectDied once, then Destroy.
-    /// </summary>
     public void Hit(float damage)
     {
         if (health <= 0)

@@ -10,8 +10,6 @@ public class MissionInfo
     public BaseManager.Mission mission;
     public List<GameObject> targets;
     public List<GameObject> friends;
-    public List<string> objectives;
-    public MissionAreaCollider missionZone;
 
     public static MissionInfo Create(BaseManager.Mission mission, List<GameObject> targets, List<GameObject> friends, List<string> objectives, MissionAreaCollider missionZoneCollider)
     {
@@ -19,8 +17,6 @@ public class MissionInfo
         info.mission = mission;
         info.targets = targets;
         info.friends = friends;
-        info.objectives = objectives;
-        info.missionZone = missionZoneCollider;
         return info;
     }
 }

@@ -31,7 +31,7 @@ namespace UnityEngine.Advertisements
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
     public class AdSize
     {

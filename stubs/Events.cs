@@ -9,14 +9,11 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<System.Delegate> calls = new List<System.Delegate>();
-
-        public void RemoveAllListeners() { calls.Clear(); }
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
 
         public void Invoke()
         {
@@ -27,7 +24,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 
         public void Invoke(T0 arg0)
         {

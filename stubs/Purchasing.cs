@@ -5,15 +5,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, UserCancelled, PaymentDeclined, Unknown }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
     }
@@ -21,7 +20,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -30,8 +28,7 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = id; }
     }
 
     public class ProductMetadata
@@ -43,7 +40,6 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase => true;
         public Product(ProductDefinition definition) { this.definition = definition; }
     }
 
@@ -71,11 +67,11 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
+        public static ConfigurationBuilder Instance(IPurchasingModule first) { return new ConfigurationBuilder(); }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }

@@ -39,20 +39,7 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        bool on = true;
-
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public bool isOn {
-            get => on;
-            set {
-                if (on == value) return;
-                on = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public bool isOn { get; set; } = true;
     }
 
     public class ScrollRect : MonoBehaviour

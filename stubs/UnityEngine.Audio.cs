@@ -1,26 +1,19 @@
-// Stand-in for UnityEngine's audio: nothing is heard; a source plays its clip for the clip's length
-// (blank clips are 0 s long) or until stopped when it loops.
+// Stand-in for UnityEngine's audio: nothing is heard; clips are blank (0 s long), so a source plays only
+// a looping clip, until stopped.
 namespace UnityEngine
 {
-    public class AudioClip : Object
-    {
-        internal float length;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        float startedAt;
         bool playing;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public bool loop { get; set; }
-        public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime < startedAt + clip.length);
+        public bool isPlaying => playing && clip != null && loop;
 
-        public void Play() {
-            playing = true;
-            startedAt = Time.unscaledTime;
-        }
+        public void Play() { playing = true; }
 
         public void Stop() { playing = false; }
     }

@@ -11,8 +11,6 @@ namespace UnityEngine
         internal bool inScene, keepOnLoad;
         Transform ownTransform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) {
             Engine.Enter(this);
         }
@@ -89,7 +87,6 @@ namespace UnityEngine
         public override string name { get => owner.name; set => owner.name = value; }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 
         public T GetComponentInParent<T>() {

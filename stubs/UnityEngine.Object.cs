@@ -121,7 +121,7 @@ namespace UnityEngine
         }
 
         internal static bool IsSerialized(FieldInfo f) =>
-            (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType);
+            f.IsPublic && !f.IsInitOnly && Serializable(f.FieldType);
 
         static bool Serializable(Type t) {
             if (t.IsArray) return Serializable(t.GetElementType());
@@ -153,9 +153,6 @@ namespace UnityEngine
             return clone;
         }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : Attribute {

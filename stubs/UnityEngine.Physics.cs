@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         internal Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
@@ -23,16 +22,8 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        internal override (Vector3, Vector3) Bounds => Box(center, size);
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        internal override (Vector3, Vector3) Bounds => Box(center, Vector3.one * radius * 2);
+        internal override (Vector3, Vector3) Bounds => Box(Vector3.zero, size);
     }
 
     public class MeshCollider : Collider { }
@@ -61,7 +52,6 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1;
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
 
         /// <summary>A force over one fixed step.</summary>
         public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
@@ -72,7 +62,7 @@ namespace UnityEngine
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-        static IEnumerable<Collider> Active => Object.FindObjectsOfType<Collider>().Where(c => c.enabled);
+        static IEnumerable<Collider> Active => Object.FindObjectsOfType<Collider>();
 
         static bool Slab(float o, float d, float min, float max, ref float t0, ref float t1) {
             if (Mathf.Abs(d) < 1e-9f) return o >= min && o <= max;
@@ -83,8 +73,7 @@ namespace UnityEngine
         }
 
         /// <summary>The nearest collider on the ray among the layers of the mask; colliders around the origin are not hit.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = ~0) {
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) {
             hitInfo = default;
             Vector3 d = direction.normalized;
             float best = maxDistance;
@@ -103,7 +92,6 @@ namespace UnityEngine
 
         internal static void Step(float dt) {
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) {
-                if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.transform.position += body.velocity * dt;
             }

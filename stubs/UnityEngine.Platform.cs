@@ -21,9 +21,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
+        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static void SetFloat(string key, float value) { values[key] = value; }
-        public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
+        public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) => values.ContainsKey(key);
     }
@@ -50,7 +50,7 @@ namespace UnityEngine
     public class AndroidJavaObject
     {
         readonly string className;
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        public void CallStatic(string methodName, params object[] args) { Debug.Log("android: " + className + "." + methodName); }
+        public AndroidJavaObject(string className) { this.className = className; }
+        public void CallStatic(string methodName) { Debug.Log("android: " + className + "." + methodName); }
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; private set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
@@ -14,14 +13,13 @@ namespace UnityEngine
 
         internal static void Advance(float dt) {
             frameCount++;
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
 
         internal static void Reset() {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0;
+            time = deltaTime = unscaledTime = fixedTime = 0;
             timeScale = 1;
             frameCount = 0;
         }

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Transform and RectTransform: local position/rotation/scale under a parent,
 // world values derived from the parents, sibling order.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 localPos, localScl = Vector3.one;
         internal Quaternion localRot = Quaternion.identity;
@@ -41,11 +40,9 @@ namespace UnityEngine
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p) => Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 
@@ -56,7 +53,6 @@ namespace UnityEngine
         internal Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -90,17 +86,8 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        /// <summary>A direct child by name; "a/b" goes down a level per part.</summary>
-        public Transform Find(string n) {
-            Transform t = this;
-            foreach (string part in n.Split('/')) {
-                t = t.children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
-        public Transform FindChild(string n) => Find(n);
+        /// <summary>A direct child by name.</summary>
+        public Transform FindChild(string n) => children.Find(c => c.name == n);
     }
 
     public sealed class RectTransform : Transform
@@ -113,6 +100,6 @@ namespace UnityEngine
             set => localPos = new Vector3(value.x, value.y, localPos.z);
         }
 
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect { width = sizeDelta.x };
     }
 }
