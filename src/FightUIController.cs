@@ -167,7 +167,7 @@ using UnityStandardAssets.ImageEffects;
 								tutorial.Show(switchWeapon, new Vector2(0.6f, 0.6f), Localizator.s("tutor_special_shot"), TutorialHighlight.Direction.FromTop);
 							} 
 						}
-					} else if (choosenWeapon == Constants.Weapons.RocketAuto) {
+					} else if (choosenWeapon == Constants.Weapons.RocketAuto && droneFire.SpecialShotReady <= 0) {
 						// если ракета не готова - обычный выстрел
 						droneFire.OnFireDownSpec(Constants.Weapons.RocketSimple);
 						// The shot goes out as a plain rocket. The plain rocket stock is credited

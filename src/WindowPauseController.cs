@@ -155,9 +155,7 @@ public class WindowPauseController : MonoBehaviour {
 
 	public void RestoreRestart()
     {
-        if (onClose != null)
-            onClose();
-        SoundManager.Play("click", false, true);
+        HideInstance();
         WorldManager.instance.RestoreRestart();
         Analytics.LogEvent("Pause_RestartClick", null);
 	}

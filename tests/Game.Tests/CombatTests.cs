@@ -129,6 +129,22 @@ public class CombatTests {
     }
 
     [Fact]
+    public void AutoRocketPressesDuringTheCooldownConvertNoAmmo() {
+        var ui = Load(() => {
+            PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketAuto, 5);
+            PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketSimple, 5);
+        });
+        ui.SetWeapon(Constants.Weapons.RocketAuto);
+        for (int i = 0; i < 3; i++) {
+            Host.Press(ui.otherWeaponButton, Vector2.zero);
+            Host.Release(ui.otherWeaponButton, Vector2.zero);
+            Host.Run(0.1f);
+        }
+        Assert.Equal(4, PlayerInfo.GetWeaponAmmo(Constants.Weapons.RocketAuto));
+        Assert.Equal(5, PlayerInfo.GetWeaponAmmo(Constants.Weapons.RocketSimple));
+    }
+
+    [Fact]
     public void F4_AnEmptyWeaponWithRefillAllowedOpensTheRefillDialog() {
         var ui = Load(() => PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketSimple, 1));
         Fire(ui, Constants.Weapons.RocketSimple);

@@ -145,4 +145,18 @@ public class ShopTests : IDisposable {
         Assert.Equal("Mission8", SceneManager.GetActiveScene().name);
         Assert.NotNull(WorldManager.instance);
     }
+
+    [Fact]
+    public void RestartFromThePauseWithNoVideoClosesThePause() {
+        Host.Reset();
+        Host.Scenes = name => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", name + ".txt"));
+        Constants.currentScene = 7;
+        WindowsManager.currentWindow = Constants.Window.Game;
+        SceneManager.LoadScene("Mission8");
+        Host.Run(0.5f);
+        UnityEngine.Object.FindObjectOfType<FightUIController>().ShowPause();
+        UnityEngine.Object.FindObjectOfType<WindowPauseController>().RestoreRestart();
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<VideoAdNotReady>());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<WindowPauseController>());
+    }
 }
