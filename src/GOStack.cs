@@ -3,12 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// A pool of copies of a prefab under a parent. The copies wait inactive; Get hands out an
-/// inactive one (the oldest in turn when all are busy), and SetActive(false) returns it.
+/// inactive one, or null when all are busy, and SetActive(false) returns it.
 /// </summary>
 public class GOStack
 {
     private List<GameObject> _items = new List<GameObject>();
-    private int _index;
 
     public GOStack(GameObject prefab, int count, GameObject parent)
     {
@@ -22,13 +21,9 @@ public class GOStack
 
     public GameObject Get()
     {
-        for (int i = 0; i < _items.Count; i++)
-        {
-            _index = (_index + 1) % _items.Count;
-            if (!_items[_index].activeSelf)
-                return _items[_index];
-        }
-        _index = (_index + 1) % _items.Count;
-        return _items[_index];
+        foreach (GameObject item in _items)
+            if (!item.activeSelf)
+                return item;
+        return null;
     }
 }

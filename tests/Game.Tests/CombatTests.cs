@@ -63,6 +63,7 @@ public class CombatTests {
         Host.Press(ui.fireButton, Vector2.zero);
         Assert.True(RunUntil(() => tank == null, 5f));
         Host.Release(ui.fireButton, Vector2.zero);
+        Host.Run(0.1f);
         Assert.Equal(money + 100, PlayerInfo.Get(PlayerInfo.Param.Money));
         Assert.Equal(Localizator.s("target_destroyed"), ui.msg.text);
         Assert.Contains(ui.KillTextParent.GetComponentsInChildren<Text>(), t => t.text == "+100");
