@@ -250,6 +250,12 @@ public class MenuTests {
         Assert.Equal("100/120", main.Fuel.text);
         Host.Run(300f);
         Assert.Equal("101/120", main.Fuel.text);
+        SceneManager.LoadScene("Mission1");
+        Host.Run(200f);
+        LoadMenu(Constants.Window.Main);
+        Host.Run(100f);
+        main = WindowMainController.instance;
+        Assert.Equal("102/120", main.Fuel.text);
         main.ShowFloatWindow();
         Assert.True(main.FloatWindow.activeSelf);
         Host.Run(2.1f);
