@@ -40,12 +40,12 @@ public class RefillWindow : MonoBehaviour
         _onClose = onClose;
 
         Title.text = Localizator.s("refill_title");
-        // The localized title is split onto two lines at its first dot; a title with no dot stays
+        // The localized title is split onto two lines after its first dot; a title with no dot stays
         // on one line.
         int dotIndex = Title.text.IndexOf(".");
         if (dotIndex >= 0)
         {
-            Title.text = Title.text.Insert(dotIndex, "\n");
+            Title.text = Title.text.Insert(dotIndex + 1, "\n");
         }
         Value.text = _paramValue.ToString();
         // Param values other than Money and PremiumMoney leave the previous icon sprite in place.

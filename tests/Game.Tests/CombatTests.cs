@@ -154,6 +154,7 @@ public class CombatTests {
         Assert.True(ui.refillIcon.activeSelf);
         Fire(ui, Constants.Weapons.RocketSimple);
         Assert.True(ui.RefillWindow.gameObject.activeSelf);
+        Assert.EndsWith(".", ui.RefillWindow.Title.text.Split('\n')[0]);
         Assert.Equal(0f, Time.timeScale);
     }
 
