@@ -1,52 +1,9 @@
-using UnityEngine;
-
 /// <summary>
-/// A building (house, tower base) that takes damage and is destroyed for its price. While isDisabled
-/// (set by the EMP) its guns stop.
+/// A building (house, tower base); 60 health unless the view sets it.
 /// </summary>
-public class BuildingController : MapActiveObject, IDestroyableEnemy
+public class BuildingController : DestroyableObject
 {
-    public bool isEnemy;
-    public bool isDisabled;
-    public float health = 60;
-    public long price = 100;
-
-    private float _maxHealth;
-
-    void Awake()
+    public BuildingController() : base(60)
     {
-        _maxHealth = health;
-    }
-
-    public GameObject GetGameObject()
-    {
-        return gameObject;
-    }
-
-    public long GetPrice()
-    {
-        return price;
-    }
-
-    public bool IsEnemy()
-    {
-        return isEnemy;
-    }
-
-    public float GetHealthProc()
-    {
-        return health / _maxHealth;
-    }
-
-    public void Hit(float damage)
-    {
-        if (health <= 0)
-            return;
-        health -= damage;
-        if (health > 0)
-            return;
-        WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, transform.position, Vector3.one);
-        WorldManager.instance.ObjectDied(this);
-        Destroy(gameObject);
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -18,19 +19,13 @@ public class EMPManager : MonoBehaviour
 
     private IEnumerator Pulse(Vector3 from)
     {
-        List<VechicleController> vechicles = new List<VechicleController>();
-        foreach (VechicleController v in WorldManager.instance.GetVechicles())
-            if (v != null && v.isEnemy && Vector3.Distance(v.position, from) < radius)
-                vechicles.Add(v);
-        List<BuildingController> buildings = new List<BuildingController>();
-        foreach (BuildingController b in WorldManager.instance.GetBuildings())
-            if (b != null && b.isEnemy && Vector3.Distance(b.position, from) < radius)
-                buildings.Add(b);
+        List<DestroyableObject> disabled = new List<DestroyableObject>();
+        foreach (DestroyableObject o in WorldManager.instance.GetVechicles().Concat<DestroyableObject>(WorldManager.instance.GetBuildings()))
+            if (o != null && o.isEnemy && Vector3.Distance(o.position, from) < radius)
+                disabled.Add(o);
 
-        vechicles.ForEach(v => v.isDisabled = true);
-        buildings.ForEach(b => b.isDisabled = true);
+        disabled.ForEach(o => o.isDisabled = true);
         yield return new WaitForSeconds(duration);
-        vechicles.ForEach(v => { if (v != null) v.isDisabled = false; });
-        buildings.ForEach(b => { if (b != null) b.isDisabled = false; });
+        disabled.ForEach(o => { if (o != null) o.isDisabled = false; });
     }
 }

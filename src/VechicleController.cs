@@ -1,52 +1,9 @@
-using UnityEngine;
-
 /// <summary>
-/// A vehicle (tank, helicopter, train) that takes damage and is destroyed for its price. While isDisabled
-/// (set by the EMP) its guns stop.
+/// A vehicle (tank, helicopter, train); 30 health unless the view sets it.
 /// </summary>
-public class VechicleController : MapActiveObject, IDestroyableEnemy
+public class VechicleController : DestroyableObject
 {
-    public bool isEnemy;
-    public bool isDisabled;
-    public float health = 30;
-    public long price = 100;
-
-    private float _maxHealth;
-
-    void Awake()
+    public VechicleController() : base(30)
     {
-        _maxHealth = health;
-    }
-
-    public GameObject GetGameObject()
-    {
-        return gameObject;
-    }
-
-    public long GetPrice()
-    {
-        return price;
-    }
-
-    public bool IsEnemy()
-    {
-        return isEnemy;
-    }
-
-    public float GetHealthProc()
-    {
-        return health / _maxHealth;
-    }
-
-    public void Hit(float damage)
-    {
-        if (health <= 0)
-            return;
-        health -= damage;
-        if (health > 0)
-            return;
-        WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, transform.position, Vector3.one);
-        WorldManager.instance.ObjectDied(this);
-        Destroy(gameObject);
     }
 }
