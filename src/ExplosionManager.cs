@@ -24,7 +24,8 @@ public class ExplosionManager : MonoBehaviour
     public void Explode(Explosion explosion, Vector3 pos, Vector3 scale)
     {
         GameObject effect = _effects[(int)explosion].Get();
-        effect.SetActive(false);
+        if (effect == null)
+            return;
         effect.transform.position = pos;
         effect.transform.localScale = scale;
         effect.SetActive(true);

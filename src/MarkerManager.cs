@@ -25,7 +25,8 @@ public class MarkerManager : MonoBehaviour
     public void Shot(Vector3 from, Vector3 direction)
     {
         GameObject marker = _markers.Get();
-        marker.GetComponent<MarkerController>().Launch(from, direction);
+        if (marker != null)
+            marker.GetComponent<MarkerController>().Launch(from, direction);
     }
 
     public void StartPlane(Vector3 to, GameObject marker)
@@ -36,6 +37,11 @@ public class MarkerManager : MonoBehaviour
     private IEnumerator Strike(Vector3 to, GameObject marker)
     {
         GameObject plane = _planes.Get();
+        if (plane == null)
+        {
+            marker.SetActive(false);
+            yield break;
+        }
         Vector3 over = to + Vector3.up * planeHeight;
         Vector3 start = over + Vector3.left * planeSpeed * flyTime;
         plane.transform.position = start;
