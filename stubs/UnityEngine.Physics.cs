@@ -11,19 +11,19 @@ namespace UnityEngine
         internal Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         /// <summary>World centre and half size of the box.</summary>
-        internal virtual (Vector3, Vector3) Box(Vector3 center, Vector3 size) {
+        internal (Vector3, Vector3) Box(Vector3 size) {
             Vector3 s = transform.lossyScale;
             size = Vector3.Scale(size, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            return (transform.TransformPoint(center), size / 2);
+            return (transform.position, size / 2);
         }
 
-        internal virtual (Vector3, Vector3) Bounds => Box(Vector3.zero, Vector3.one);
+        internal virtual (Vector3, Vector3) Bounds => Box(Vector3.one);
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        internal override (Vector3, Vector3) Bounds => Box(Vector3.zero, size);
+        internal override (Vector3, Vector3) Bounds => Box(size);
     }
 
     public class MeshCollider : Collider { }
