@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,7 +12,7 @@ public class CombatTests {
     /// <summary>Loads the mission (Mission8 unless told) as the menu does, after the given player data.</summary>
     private static FightUIController Load(Action before = null, int scene = 7) {
         Host.Reset();
-        Host.Scenes = name => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", name + ".txt"));
+        Host.Scenes = Scenes.Read;
         Constants.currentScene = scene;
         WindowsManager.currentWindow = Constants.Window.Game;
         PlayerPrefs.SetInt("SpecialShotTutorial", 1);
@@ -21,10 +20,6 @@ public class CombatTests {
         SceneManager.LoadScene(Constants.missionScenes[scene]);
         Host.Run(0.1f);
         return Object.FindObjectOfType<FightUIController>();
-    }
-
-    private static GameObject Find(string name) {
-        return Object.FindObjectsOfType<GameObject>().First(g => g.name == name);
     }
 
     private static int Active<T>() where T : Component {
@@ -57,7 +52,7 @@ public class CombatTests {
     [Fact]
     public void F3_HoldingFireDestroysTheTargetAndPaysForIt() {
         var ui = Load();
-        GameObject tank = Find("Tank1");
+        GameObject tank = Scenes.Find("Tank1");
         float money = PlayerInfo.Get(PlayerInfo.Param.Money);
         Aim(tank.transform.position);
         Host.Press(ui.fireButton, Vector2.zero);
@@ -75,7 +70,7 @@ public class CombatTests {
         foreach (Constants.Weapons w in new[] { Constants.Weapons.RocketSimple, Constants.Weapons.Shotgun, Constants.Weapons.Explosive,
                      Constants.Weapons.AirSupport, Constants.Weapons.Bomb, Constants.Weapons.Electromagnet }) {
             var ui = Load(() => PlayerInfo.SetWeaponAmmo(w, 2));
-            GameObject tank = Find("Tank1");
+            GameObject tank = Scenes.Find("Tank1");
             Aim(tank.transform.position);
             Host.Run(0.1f);
             Fire(ui, w);
@@ -106,7 +101,7 @@ public class CombatTests {
                     Assert.Equal(0, Active<BombController>());
                     break;
                 case Constants.Weapons.Electromagnet:
-                    Assert.True(Find("Tower").GetComponent<BuildingController>().isDisabled);
+                    Assert.True(Scenes.Find("Tower").GetComponent<BuildingController>().isDisabled);
                     break;
             }
         }
@@ -115,7 +110,7 @@ public class CombatTests {
     [Fact]
     public void F4_TheAutoRocketLocksAfterTwoSecondsOnAVehicle() {
         var ui = Load(() => PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketAuto, 2));
-        GameObject tank = Find("Tank1");
+        GameObject tank = Scenes.Find("Tank1");
         Aim(tank.transform.position);
         ui.SetWeapon(Constants.Weapons.RocketAuto);
         Host.Run(1f);
@@ -175,7 +170,7 @@ public class CombatTests {
         float money = PlayerInfo.Get(PlayerInfo.Param.Money), premium = PlayerInfo.Get(PlayerInfo.Param.PremiumMoney);
         Host.Press(ui.fireButton, Vector2.zero);
         foreach (string name in new[] { "Tank1", "Tank2" }) {
-            GameObject tank = Find(name);
+            GameObject tank = Scenes.Find(name);
             Aim(tank.transform.position);
             Assert.True(RunUntil(() => tank == null, 5f));
         }
@@ -192,7 +187,7 @@ public class CombatTests {
         Object.FindObjectOfType<WindowsManager>().ShowStage(false);
         Object.FindObjectOfType<WindowsManager>().ShowStage(false);
         Host.Run(0.1f);
-        Assert.True(Find("mission8").GetComponent<MapMissionButton>().Done.gameObject.activeSelf);
+        Assert.True(Scenes.Find("mission8").GetComponent<MapMissionButton>().Done.gameObject.activeSelf);
     }
 
     [Fact]
@@ -209,7 +204,7 @@ public class CombatTests {
     [Fact]
     public void F10_ATreeHitByTheDroneOrAShotBreaks() {
         var ui = Load();
-        GameObject shot = Find("Tree1"), flown = Find("Tree3");
+        GameObject shot = Scenes.Find("Tree1"), flown = Scenes.Find("Tree3");
         Aim(shot.transform.position);
         Host.Press(ui.fireButton, Vector2.zero);
         Assert.True(RunUntil(() => !shot.activeSelf, 2f));
@@ -223,23 +218,16 @@ public class CombatTests {
 
     [Fact]
     public void F13_TheFightLogsItsAnalytics() {
-        var log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try {
-            Load();
-        } finally {
-            Console.SetOut(console);
-        }
-        Assert.Contains("LevelStarted_Mission8", log.ToString());
-        Assert.Contains("mplitude", log.ToString());
+        string log = MenuTests.Log(() => Load());
+        Assert.Contains("LevelStarted_Mission8", log);
+        Assert.Contains("mplitude", log);
     }
 
     [Fact]
     public void ObjectDiedCreditsATargetOnceAndNotAsAnEnemyToo() {
         Load();
         float money = PlayerInfo.Get(PlayerInfo.Param.Money), total = PlayerInfo.Get(PlayerInfo.Param.DestroyedTotal);
-        VechicleController tank = Find("Tank1").GetComponent<VechicleController>();
+        VechicleController tank = Scenes.Find("Tank1").GetComponent<VechicleController>();
         tank.Hit(20);
         Assert.Equal(money, PlayerInfo.Get(PlayerInfo.Param.Money));
         tank.Hit(20);
@@ -257,7 +245,7 @@ public class CombatTests {
         foreach (bool before in new[] { false, true }) {
             var ui = Load(() => { if (before) MissionList.SetObjectiveComplete(7, 0); });
             float premium = PlayerInfo.Get(PlayerInfo.Param.PremiumMoney), money = PlayerInfo.Get(PlayerInfo.Param.Money);
-            Find("Tower").GetComponent<BuildingController>().Hit(100);
+            Scenes.Find("Tower").GetComponent<BuildingController>().Hit(100);
             Host.Run(0.1f);
             Assert.Equal(premium + (before ? 0 : 50), PlayerInfo.Get(PlayerInfo.Param.PremiumMoney));
             Assert.Equal(money + 200, PlayerInfo.Get(PlayerInfo.Param.Money));
@@ -312,7 +300,7 @@ public class CombatTests {
     [Fact]
     public void AnEMPStopsTheTurretsFireForAWhile() {
         var ui = Load(() => PlayerInfo.SetWeaponAmmo(Constants.Weapons.Electromagnet, 1));
-        BuildingController tower = Find("Tower").GetComponent<BuildingController>();
+        BuildingController tower = Scenes.Find("Tower").GetComponent<BuildingController>();
         Fire(ui, Constants.Weapons.Electromagnet);
         Host.Run(5f);
         Assert.True(tower.isDisabled);

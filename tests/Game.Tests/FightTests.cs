@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,17 +9,13 @@ using Object = UnityEngine.Object;
 public class FightTests {
     /// <summary>Loads Mission8 as the menu does (scene 7, window Game) after the given player data.</summary>
     private static FightUIController Load(Action before = null) {
-        Host.Scenes = name => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", name + ".txt"));
+        Host.Scenes = Scenes.Read;
         Constants.currentScene = 7;
         WindowsManager.currentWindow = Constants.Window.Game;
         before?.Invoke();
         SceneManager.LoadScene("Mission8");
         Host.Run(0.1f);
         return Object.FindObjectOfType<FightUIController>();
-    }
-
-    private static GameObject Find(string name) {
-        return Object.FindObjectsOfType<GameObject>().First(g => g.name == name);
     }
 
     private static Sprite Shown(FightUIController ui) {
@@ -39,7 +34,7 @@ public class FightTests {
         Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == Localizator.s("TARGETDESTROYED") + " : 0/2");
         Assert.Equal(2, Object.FindObjectsOfType<EnemyLabel>().Length);
         Assert.Equal(2, ui.radar.GetComponentsInChildren<Image>().Length);
-        Assert.NotNull(Find("Tank1").transform.GetChild(0).GetComponent<TargetLabel>());
+        Assert.NotNull(Scenes.Find("Tank1").transform.GetChild(0).GetComponent<TargetLabel>());
         Assert.Equal(1f, ui.health.fillAmount);
         Assert.True(ui.GetAccel().gameObject.activeSelf);
         Assert.False(ui.GetJoystick().gameObject.activeSelf);
@@ -52,7 +47,7 @@ public class FightTests {
         var ui = Load(() => PlayerPrefs.SetInt("accel", 0));
         IDrone drone = WorldManager.instance.GetDrone();
         string shown = ui.distanceText.text;
-        GameObject stick = Find("Joystick");
+        GameObject stick = Scenes.Find("Joystick");
         Host.Press(stick, new Vector2(203, 195));
         Host.Drag(stick, new Vector2(303, 195));
         Host.Run(1f);
@@ -80,7 +75,7 @@ public class FightTests {
         ui.SwitchWeapon();
         Assert.Same(Icon(ui, Constants.Weapons.Bomb), Shown(ui));
         Assert.Equal("2", ui.ammoCountText.text);
-        GameObject swipe = Find("Switch");
+        GameObject swipe = Scenes.Find("Switch");
         Host.Press(swipe, new Vector2(1140, 305));
         Host.Release(swipe, new Vector2(1090, 305));
         Assert.Same(Icon(ui, Constants.Weapons.RocketSimple), Shown(ui));
@@ -118,9 +113,9 @@ public class FightTests {
         var ui = Load();
         ui.ShowMissionInfo();
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(MissionList.GetName(7), Find("Title").GetComponent<Text>().text);
-        Assert.Equal(MissionList.GetDescr(7), Find("Message").GetComponent<Text>().text);
-        Host.Click(Find("FirstButton"));
+        Assert.Equal(MissionList.GetName(7), Scenes.Find("Title").GetComponent<Text>().text);
+        Assert.Equal(MissionList.GetDescr(7), Scenes.Find("Message").GetComponent<Text>().text);
+        Host.Click(Scenes.Find("FirstButton"));
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Object.FindObjectOfType<Dordevel.Popup>());
     }
@@ -147,9 +142,6 @@ public class FightTests {
         Input.acceleration = new Vector3(0.3f, 0f, -0.95f);
         Host.Run(1f);
         Assert.InRange(drone.transform.eulerAngles.y, 35f, 65f);
-        // The virtual axes are shared by every scene: leave them at rest.
-        Input.acceleration = new Vector3(0f, 0f, -1f);
-        Host.Run(0.1f);
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class MenuTests {
     internal static void LoadMenu(Constants.Window window = Constants.Window.MainMenu) {
         Constants.defaultWindow = window;
         Constants.currentScene = 0;
-        Host.Scenes = name => name == "Menu" ? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", "Menu.txt")) : "";
+        Host.Scenes = name => name == "Menu" ? Scenes.Read(name) : "";
         SceneManager.LoadScene("Menu");
         Host.Run(0.1f);
     }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Dordevel;
 using UnityEngine;
@@ -11,15 +10,9 @@ using Xunit;
 
 /// <summary>
 /// The shop and the video rewards. The store pays and an ad is ready only where a test says so;
-/// each test puts both switches back.
+/// Host.Reset puts both switches back.
 /// </summary>
-public class ShopTests : IDisposable {
-    public void Dispose() {
-        UnityPurchasing.pays = false;
-        Advertisement.ready = false;
-        Advertisement.result = ShowResult.Finished;
-    }
-
+public class ShopTests {
     private static Transform Rows() {
         return MenuTests.Find("shop_popup_inner_scroll").transform;
     }
@@ -125,7 +118,7 @@ public class ShopTests : IDisposable {
     [Fact]
     public void FailedMissionRestartsThroughAWatchedVideoOnly() {
         Host.Reset();
-        Host.Scenes = name => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", name + ".txt"));
+        Host.Scenes = Scenes.Read;
         Constants.currentScene = 7;
         SceneManager.LoadScene("Mission8");
         Host.Run(0.5f);
@@ -149,7 +142,7 @@ public class ShopTests : IDisposable {
     [Fact]
     public void RestartFromThePauseWithNoVideoClosesThePause() {
         Host.Reset();
-        Host.Scenes = name => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", name + ".txt"));
+        Host.Scenes = Scenes.Read;
         Constants.currentScene = 7;
         WindowsManager.currentWindow = Constants.Window.Game;
         SceneManager.LoadScene("Mission8");

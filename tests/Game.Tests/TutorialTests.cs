@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,7 +16,7 @@ public class TutorialTests {
     /// <summary>Loads the level as the menu starts it.</summary>
     private void Load(int scene) {
         Host.Reset();
-        Host.Scenes = name => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", name + ".txt"));
+        Host.Scenes = Scenes.Read;
         Constants.currentScene = scene;
         WindowsManager.currentWindow = Constants.Window.Game;
         SceneManager.LoadScene(Constants.missionScenes[scene]);
@@ -37,10 +36,6 @@ public class TutorialTests {
         }
     }
 
-    private static GameObject Find(string name) {
-        return Object.FindObjectsOfType<GameObject>().First(g => g.name == name);
-    }
-
     /// <summary>
     /// Steps: seconds to wait; press:/release:/click: an object; tap: press and release; swipe: a leftward
     /// swipe; steer: a touch on the stick; ChangeCam: the camera button's handler.
@@ -48,7 +43,7 @@ public class TutorialTests {
     private void Play(string steps) {
         foreach (string step in steps.Split(' ')) {
             string[] w = step.Split(':');
-            GameObject go = w.Length > 1 ? Find(w[1]) : null;
+            GameObject go = w.Length > 1 ? Scenes.Find(w[1]) : null;
             Vector2 at = go != null ? (Vector2)go.transform.position : Vector2.zero;
             switch (w[0]) {
                 case "press": Host.Press(go, at); break;
