@@ -6,10 +6,12 @@ using UnityEngine.UI;
 /// Types a text into the Text on the same object, one letter every 0.02 s of unscaled time. A new
 /// call starts over; on an inactive object the text is set at once.
 /// </summary>
-public class AutoText : MonoBehaviour {
+public class AutoText : MonoBehaviour
+{
     private const float LetterTime = 0.02f;
 
-    public void StartText(string text) {
+    public void StartText(string text)
+    {
         Text label = GetComponent<Text>();
         StopAllCoroutines();
         if (isActiveAndEnabled)
@@ -18,8 +20,10 @@ public class AutoText : MonoBehaviour {
             label.text = text;
     }
 
-    private IEnumerator Type(Text label, string text) {
-        for (int i = 0; i <= text.Length; i++) {
+    private IEnumerator Type(Text label, string text)
+    {
+        for (int i = 0; i <= text.Length; i++)
+        {
             label.text = text.Substring(0, i);
             float next = Time.unscaledTime + LetterTime;
             while (Time.unscaledTime < next)

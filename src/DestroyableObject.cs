@@ -11,16 +11,9 @@ public abstract class DestroyableObject : MapActiveObject, IDestroyableEnemy
     public float health;
     public long price = 100;
 
-    private float _maxHealth;
-
     protected DestroyableObject(float health)
     {
         this.health = health;
-    }
-
-    void Awake()
-    {
-        _maxHealth = health;
     }
 
     public GameObject GetGameObject()
@@ -36,11 +29,6 @@ public abstract class DestroyableObject : MapActiveObject, IDestroyableEnemy
     public bool IsEnemy()
     {
         return isEnemy;
-    }
-
-    public float GetHealthProc()
-    {
-        return health / _maxHealth;
     }
 
     public void Hit(float damage)

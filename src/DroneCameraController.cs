@@ -19,31 +19,38 @@ public class DroneCameraController : IDroneCamera
     MapActiveObject target;
     int targetFrame = -1;
 
-    public override void SetDrone(IDrone drone) {
+    public override void SetDrone(IDrone drone)
+    {
         this.drone = drone;
     }
 
-    public override void SetFollowing(bool follow) {
+    public override void SetFollowing(bool follow)
+    {
         following = follow;
     }
 
-    public override void SetPosition(Vector3 position) {
+    public override void SetPosition(Vector3 position)
+    {
         transform.position = position;
     }
 
-    public override void SetRotation(Vector3 eulerAngles) {
+    public override void SetRotation(Vector3 eulerAngles)
+    {
         transform.eulerAngles = eulerAngles;
     }
 
     /// <summary>
     /// The enemy straight along the drone's aim, or null; worked out once a frame.
     /// </summary>
-    public override MapActiveObject isTarget() {
-        if (targetFrame != Time.frameCount) {
+    public override MapActiveObject isTarget()
+    {
+        if (targetFrame != Time.frameCount)
+        {
             targetFrame = Time.frameCount;
             target = null;
             RaycastHit hit;
-            if (drone != null && Physics.Raycast(drone.GetFirePosition(), drone.GetForward(), out hit, targetDistance, WorldManager.TargetLayerMask)) {
+            if (drone != null && Physics.Raycast(drone.GetFirePosition(), drone.GetForward(), out hit, targetDistance, WorldManager.TargetLayerMask))
+            {
                 MapActiveObject obj = hit.collider.GetComponentInParent<MapActiveObject>();
                 if (obj != null && WorldManager.instance.IsEnemy(obj.gameObject))
                     target = obj;
@@ -52,30 +59,38 @@ public class DroneCameraController : IDroneCamera
         return target;
     }
 
-    public override void ToggleCam() {
+    public override void ToggleCam()
+    {
         current = current == CamType.Front ? CamType.Bottom : CamType.Front;
     }
 
-    public override CamType GetCurrentCam() {
+    public override CamType GetCurrentCam()
+    {
         return current;
     }
 
-    public override Camera GetCamera() {
+    public override Camera GetCamera()
+    {
         return cam;
     }
 
-    public override void SetMainCam() {
+    public override void SetMainCam()
+    {
         current = CamType.Front;
     }
 
-    void Update() {
+    void Update()
+    {
         if (!following || drone == null)
             return;
         Transform d = drone.transform;
-        if (current == CamType.Front) {
+        if (current == CamType.Front)
+        {
             transform.position = d.position + d.rotation * frontOffset;
             transform.rotation = d.rotation;
-        } else {
+        }
+        else
+        {
             transform.position = d.position + bottomOffset;
             transform.rotation = Quaternion.Euler(90f, d.eulerAngles.y, 0f);
         }

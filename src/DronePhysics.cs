@@ -23,24 +23,31 @@ public class DronePhysics : MonoBehaviour
     bool moving = true;
     Rigidbody body;
 
-    public void SetMoving(bool moving) {
+    public void SetMoving(bool moving)
+    {
         this.moving = moving;
     }
 
-    void Awake() {
+    void Awake()
+    {
         body = GetComponent<Rigidbody>();
     }
 
-    void FixedUpdate() {
+    void FixedUpdate()
+    {
         float dt = Time.fixedDeltaTime;
         Vector3 shift = Vector3.zero;
-        if (joystick != null && joystick.hasTarget) {
+        if (joystick != null && joystick.hasTarget)
+        {
             Vector3 to = joystick.target - transform.position;
             transform.rotation = Quaternion.LookRotation(Vector3.RotateTowards(transform.forward, to, turnSpeed * Mathf.Deg2Rad * dt, 0f));
-        } else if (controlled) {
+        }
+        else if (controlled)
+        {
             float h = CnInputManager.GetAxis("Horizontal");
             float v = CnInputManager.GetAxis("Vertical");
-            if (rotateMove != null && rotateMove.isUse) {
+            if (rotateMove != null && rotateMove.isUse)
+            {
                 h += rotateMove.value.x / dragRange;
                 v += rotateMove.value.y / dragRange;
             }

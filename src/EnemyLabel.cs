@@ -7,8 +7,10 @@ public class EnemyLabel : MonoBehaviour
 {
     public Transform target;
 
-    void Update() {
-        if (target == null) {
+    void Update()
+    {
+        if (target == null)
+        {
             Destroy(gameObject);
             return;
         }

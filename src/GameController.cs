@@ -4,7 +4,8 @@ using UnityEngine;
 /// The hub of the menu scene: the tutorial overlay, the daily gift, the interstitial and the store
 /// links. It lives in the menu scene only, so <see cref="instance"/> is null in a fight.
 /// </summary>
-public class GameController : MonoBehaviour {
+public class GameController : MonoBehaviour
+{
     private static GameController _instance;
 
     public TutorController tutor;
@@ -13,27 +14,33 @@ public class GameController : MonoBehaviour {
     /// <summary>
     /// Looked up on first use, so scene objects that wake before this one can reach it.
     /// </summary>
-    public static GameController instance {
-        get {
+    public static GameController instance
+    {
+        get
+        {
             if (_instance == null)
                 _instance = FindObjectOfType<GameController>();
             return _instance;
         }
     }
 
-    void Awake() {
+    void Awake()
+    {
         _instance = this;
     }
 
-    public void ShowAd() {
+    public void ShowAd()
+    {
         AdData.ShowAd();
     }
 
-    public void ShowRate() {
+    public void ShowRate()
+    {
         Application.OpenURL("market://details?id=" + Application.identifier);
     }
 
-    public void MoreGames() {
+    public void MoreGames()
+    {
         Application.OpenURL("market://search?q=pub:" + Application.companyName);
     }
 }

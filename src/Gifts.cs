@@ -4,10 +4,12 @@ using UnityEngine;
 /// <summary>
 /// The daily gift: once a calendar day the player gets the fuel of one mission start.
 /// </summary>
-public class Gifts : MonoBehaviour {
+public class Gifts : MonoBehaviour
+{
     private const string DayKey = "gift_day";
 
-    public void GetGift() {
+    public void GetGift()
+    {
         string today = DateTime.Now.ToString("yyyy-MM-dd");
         if (PlayerPrefs.GetString(DayKey, "") == today)
             return;

@@ -9,6 +9,5 @@ public interface IDestroyableEnemy
     GameObject GetGameObject();
     long GetPrice();
     bool IsEnemy();
-    float GetHealthProc();
     void Hit(float damage);
 }

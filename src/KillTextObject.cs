@@ -16,12 +16,14 @@ public class KillTextObject : MonoBehaviour
 
     IFightUI ui;
 
-    public void Init(IFightUI ui) {
+    public void Init(IFightUI ui)
+    {
         this.ui = ui;
         Hide();
     }
 
-    public void Show(string text, PlayerInfo.Param paramType, Vector3 target) {
+    public void Show(string text, PlayerInfo.Param paramType, Vector3 target)
+    {
         label.text = text;
         icon.sprite = paramType == PlayerInfo.Param.PremiumMoney ? premiumSprite : moneySprite;
         GetComponent<RectTransform>().anchoredPosition = ui.GetScreenPosition(target);
@@ -30,7 +32,8 @@ public class KillTextObject : MonoBehaviour
         Invoke("Hide", showTime);
     }
 
-    void Hide() {
+    void Hide()
+    {
         isActive = false;
         gameObject.SetActive(false);
     }

@@ -5,26 +5,30 @@ using UnityEngine.UI;
 /// <summary>
 /// Shows the card just obtained (view UI/NewCardWindow); a tap on it closes it.
 /// </summary>
-public class NewCardWindow : MonoBehaviour {
+public class NewCardWindow : MonoBehaviour
+{
     public Text SetName;
     public Text CardName;
     public Image Card;
 
     private static NewCardWindow instance;
 
-    void Awake() {
+    void Awake()
+    {
         GetComponent<Button>().onClick.AddListener(Hide);
     }
 
     /// <summary>
     /// The card is (set 1..8, slot 1..3), as CardsWindow.GetCardNum returns it.
     /// </summary>
-    public static void Show(KeyValuePair<int, int> card) {
+    public static void Show(KeyValuePair<int, int> card)
+    {
         if (instance == null)
             instance = Instantiate(Resources.Load("UI/NewCardWindow") as GameObject).GetComponent<NewCardWindow>();
         int set = card.Key - 1;
         instance.SetName.text = CardsList.GetCardName(set);
-        switch (card.Value) {
+        switch (card.Value)
+        {
             case 1:
                 instance.CardName.text = CardsList.GetCardOneName(set);
                 instance.Card.sprite = CardsList.GetCardOneSprite(set);
@@ -41,7 +45,8 @@ public class NewCardWindow : MonoBehaviour {
         instance.gameObject.SetActive(true);
     }
 
-    public void Hide() {
+    public void Hide()
+    {
         gameObject.SetActive(false);
     }
 }

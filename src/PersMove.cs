@@ -11,17 +11,20 @@ public class PersMove : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
 
     Vector2 pressedAt;
 
-    public void OnPointerDown(PointerEventData eventData) {
+    public void OnPointerDown(PointerEventData eventData)
+    {
         isUse = true;
         pressedAt = eventData.position;
         value = Vector2.zero;
     }
 
-    public void OnDrag(PointerEventData eventData) {
+    public void OnDrag(PointerEventData eventData)
+    {
         value = eventData.position - pressedAt;
     }
 
-    public void OnPointerUp(PointerEventData eventData) {
+    public void OnPointerUp(PointerEventData eventData)
+    {
         isUse = false;
         value = Vector2.zero;
     }

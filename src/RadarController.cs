@@ -18,7 +18,8 @@ public class RadarController : MonoBehaviour
     List<Transform> targets = new List<Transform>();
     List<Image> blips = new List<Image>();
 
-    public void AddTarget(Transform target, bool isEnemy, bool isCard, bool autotarget) {
+    public void AddTarget(Transform target, bool isEnemy, bool isCard, bool autotarget)
+    {
         if (targets.Contains(target))
             return;
         Image blip = Instantiate(blipTpl, transform);
@@ -28,14 +29,19 @@ public class RadarController : MonoBehaviour
         blips.Add(blip);
     }
 
-    void Update() {
+    void Update()
+    {
         IDrone drone = WorldManager.instance.GetDrone();
-        for (int i = targets.Count - 1; i >= 0; i--) {
-            if (targets[i] == null) {
+        for (int i = targets.Count - 1; i >= 0; i--)
+        {
+            if (targets[i] == null)
+            {
                 Destroy(blips[i].gameObject);
                 targets.RemoveAt(i);
                 blips.RemoveAt(i);
-            } else if (drone != null) {
+            }
+            else if (drone != null)
+            {
                 Vector3 offset = Quaternion.Euler(0f, -drone.transform.eulerAngles.y, 0f) * (targets[i].position - drone.GetPosition());
                 Vector2 place = new Vector2(offset.x, offset.z) * radius / range;
                 blips[i].rectTransform.anchoredPosition = place.magnitude > radius ? place.normalized * radius : place;

@@ -7,11 +7,13 @@ public class TargetLabel : MonoBehaviour
 {
     Transform cam;
 
-    public void Init() {
+    public void Init()
+    {
         cam = WorldManager.instance.droneCamera.GetCamera().transform;
     }
 
-    void Update() {
+    void Update()
+    {
         if (cam != null)
             transform.rotation = cam.rotation;
     }

@@ -5,14 +5,16 @@ using UnityEngine.UI;
 /// The fight's currency bar (view UI/TopPanel). Show(n) hides it again after n seconds of unscaled
 /// time, so it also works while the game is paused.
 /// </summary>
-public class TopPanel : MonoBehaviour {
+public class TopPanel : MonoBehaviour
+{
     public Text Money;
     public Text Premium;
 
     private static TopPanel instance;
     private float hideAt;
 
-    public static void Show(float hideAfterSeconds = 0) {
+    public static void Show(float hideAfterSeconds = 0)
+    {
         if (instance == null)
             instance = Instantiate(Resources.Load("UI/TopPanel") as GameObject).GetComponent<TopPanel>();
         instance.Money.text = SFun.SetPrice((int)PlayerInfo.Get(PlayerInfo.Param.Money));
@@ -21,12 +23,14 @@ public class TopPanel : MonoBehaviour {
         instance.gameObject.SetActive(true);
     }
 
-    public static void Hide() {
+    public static void Hide()
+    {
         if (instance != null)
             instance.gameObject.SetActive(false);
     }
 
-    void Update() {
+    void Update()
+    {
         if (hideAt > 0 && Time.unscaledTime >= hideAt)
             Hide();
     }

@@ -20,18 +20,21 @@ public class TutorialHighlight : MonoBehaviour
     Action onClick;
     List<GameObject> hooked = new List<GameObject>();
 
-    public void Show(GameObject target, Vector2 scale, string text, Direction direction) {
+    public void Show(GameObject target, Vector2 scale, string text, Direction direction)
+    {
         Show(Vector2.zero, scale, text, direction);
         circle.position = target.transform.position;
     }
 
-    public void Show(Vector2 position, Vector2 scale, string text, Direction direction, GameObject button = null, Action onClick = null) {
+    public void Show(Vector2 position, Vector2 scale, string text, Direction direction, GameObject button = null, Action onClick = null)
+    {
         circle.anchoredPosition = position;
         circle.localScale = new Vector3(scale.x, scale.y, 1f);
         this.text.text = text;
         this.button = button;
         this.onClick = onClick;
-        if (button != null && !hooked.Contains(button)) {
+        if (button != null && !hooked.Contains(button))
+        {
             hooked.Add(button);
             var pointerDown = new EventTrigger.Entry();
             pointerDown.eventID = EventTriggerType.PointerDown;
@@ -41,13 +44,15 @@ public class TutorialHighlight : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    public void Hide() {
+    public void Hide()
+    {
         button = null;
         onClick = null;
         gameObject.SetActive(false);
     }
 
-    void OnButton(GameObject pressed) {
+    void OnButton(GameObject pressed)
+    {
         if (pressed != button)
             return;
         Action callback = onClick;

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// One row of the weapon shop: the weapon it sells, its price and the ammo it grants.
 /// </summary>
-public class WeaponItem {
+public class WeaponItem
+{
     public Constants.Weapons currentWeapon;
     public bool premium;
     public int price;
@@ -11,7 +12,8 @@ public class WeaponItem {
     public int flightPrice;
     public int flightCount;
 
-    public WeaponItem(Constants.Weapons weapon, bool premium, int price, int menuCount, int flightPrice, int flightCount) {
+    public WeaponItem(Constants.Weapons weapon, bool premium, int price, int menuCount, int flightPrice, int flightCount)
+    {
         currentWeapon = weapon;
         this.premium = premium;
         this.price = price;

@@ -4,17 +4,17 @@ public class Amplitude
 {
     public static Amplitude Instance { get; } = new Amplitude();
 
-    public void init(string apiKey) { UnityEngine.Debug.Log("amplitude: init " + apiKey); }
-    public void logRevenue(double amount) { UnityEngine.Debug.Log("amplitude: revenue " + amount); }
+    public void init(string key) { UnityEngine.Debug.Log("amplitude: init " + key); }
+    public void logRevenue(double price) { UnityEngine.Debug.Log("amplitude: revenue " + price); }
 }
 
 namespace UnityEngine.Analytics
 {
     public static class Analytics
     {
-        public static void Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+        public static void Transaction(string productId, decimal price, string currency, string receipt, string signature)
         {
-            Debug.Log("analytics: transaction " + productId + " " + amount + " " + currency);
+            Debug.Log("analytics: transaction " + productId + " " + price + " " + currency);
         }
     }
 }

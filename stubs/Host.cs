@@ -16,11 +16,6 @@ namespace UnityEngine
         /// <summary>Scene name to view text, for SceneManager.LoadScene.</summary>
         public static Func<string, string> Scenes { get; set; }
 
-        /// <summary>Builds the view's objects into the scene, as a scene load does (Awake and OnEnable run).</summary>
-        public static void Load(string viewText) {
-            Engine.Call(() => Engine.Enter(ViewLoader.Build(viewText, "view")));
-        }
-
         /// <summary>Runs frames of Time.fixedDeltaTime until that much real time has passed.</summary>
         public static void Run(float seconds) {
             int frames = (int)Math.Ceiling(seconds / Time.fixedDeltaTime - 1e-3);

@@ -13,8 +13,8 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }
 
     public interface IStoreController
@@ -45,7 +45,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductCollection
     {
-        public Product[] all { get; }
+        readonly Product[] all;
         public ProductCollection(Product[] all) { this.all = all; }
         public Product WithID(string id) { return System.Array.Find(all, p => p.definition.id == id); }
     }
@@ -56,9 +56,7 @@ namespace UnityEngine.Purchasing
         public PurchaseEventArgs(Product product) { purchasedProduct = product; }
     }
 
-    public interface IPurchasingModule { }
-
-    public class StandardPurchasingModule : IPurchasingModule
+    public class StandardPurchasingModule
     {
         public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); }
     }
@@ -67,7 +65,7 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first) { return new ConfigurationBuilder(); }
+        public static ConfigurationBuilder Instance(StandardPurchasingModule module) { return new ConfigurationBuilder(); }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
@@ -95,10 +93,9 @@ namespace UnityEngine.Purchasing
 
             public Store(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
 
-            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
-
-            public void InitiatePurchase(Product product)
+            public void InitiatePurchase(string productId)
             {
+                Product product = products.WithID(productId);
                 Debug.Log("store: purchase " + product.definition.id + (pays ? " paid" : " unpaid"));
                 if (pays) listener.ProcessPurchase(new PurchaseEventArgs(product));
                 else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);

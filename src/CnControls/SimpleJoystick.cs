@@ -23,43 +23,51 @@ namespace CnControls
         Vector2 pressedAt;
         Action onChanged;
 
-        void Awake() {
+        void Awake()
+        {
             // Same rule as AccelerometerControl: a stored 0 inverts the vertical axis.
             inverse = PlayerPrefs.GetInt("inverse", 1) == 0 ? -1 : 1;
         }
 
-        void OnEnable() {
+        void OnEnable()
+        {
             horizontalAxis = horizontalAxis ?? new VirtualAxis(HorizontalAxisName);
             verticalAxis = verticalAxis ?? new VirtualAxis(VerticalAxisName);
             CnInputManager.RegisterVirtualAxis(horizontalAxis);
             CnInputManager.RegisterVirtualAxis(verticalAxis);
         }
 
-        void OnDisable() {
+        void OnDisable()
+        {
             horizontalAxis.Value = 0f;
             verticalAxis.Value = 0f;
             CnInputManager.UnregisterVirtualAxis(horizontalAxis);
             CnInputManager.UnregisterVirtualAxis(verticalAxis);
         }
 
-        public void SetTarget(Vector3 target) {
+        public void SetTarget(Vector3 target)
+        {
             this.target = target;
             hasTarget = true;
         }
 
-        public void ResetTarget() {
+        public void ResetTarget()
+        {
             hasTarget = false;
         }
 
-        public void SetOnChanged(Action onChanged) {
+        public void SetOnChanged(Action onChanged)
+        {
             this.onChanged = onChanged;
         }
 
-        public void OnPointerDown(PointerEventData eventData) {
+        public void OnPointerDown(PointerEventData eventData)
+        {
             pressedAt = eventData.position;
         }
 
-        public void OnDrag(PointerEventData eventData) {
+        public void OnDrag(PointerEventData eventData)
+        {
             Vector2 offset = (eventData.position - pressedAt) / MovementRange;
             if (offset.magnitude > 1f)
                 offset = offset.normalized;
@@ -71,7 +79,8 @@ namespace CnControls
                 changed();
         }
 
-        public void OnPointerUp(PointerEventData eventData) {
+        public void OnPointerUp(PointerEventData eventData)
+        {
             horizontalAxis.Value = 0f;
             verticalAxis.Value = 0f;
         }

@@ -2,12 +2,14 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Dordevel {
+namespace Dordevel
+{
     /// <summary>
     /// The generic modal (view UI/Popup). Any of its buttons closes it and then runs that button's
     /// callback; the background closes it, with the close callback, only when the builder allows it.
     /// </summary>
-    public class Popup : MonoBehaviour {
+    public class Popup : MonoBehaviour
+    {
         public Text Title;
         public Text Message;
         public Text FirstText;
@@ -21,17 +23,20 @@ namespace Dordevel {
         private static Popup instance;
         private PopupBuilder builder;
 
-        void Awake() {
+        void Awake()
+        {
             FirstButton.GetComponent<Button>().onClick.AddListener(() => Close(builder.onFirst));
             SecondButton.GetComponent<Button>().onClick.AddListener(() => Close(builder.onSecond));
             CloseButton.GetComponent<Button>().onClick.AddListener(() => Close(builder.onClose));
-            Background.GetComponent<Button>().onClick.AddListener(() => {
+            Background.GetComponent<Button>().onClick.AddListener(() =>
+            {
                 if (builder.backgroundClose)
                     Close(builder.onClose);
             });
         }
 
-        public static void Show(PopupBuilder builder) {
+        public static void Show(PopupBuilder builder)
+        {
             if (instance == null)
                 instance = Instantiate(Resources.Load("UI/Popup") as GameObject).GetComponent<Popup>();
             instance.builder = builder;
@@ -47,7 +52,8 @@ namespace Dordevel {
             instance.gameObject.SetActive(true);
         }
 
-        private void Close(Action callback) {
+        private void Close(Action callback)
+        {
             gameObject.SetActive(false);
             SoundManager.Play("click", false, true);
             if (callback != null)

@@ -71,6 +71,7 @@ public class CombatTests {
                      Constants.Weapons.AirSupport, Constants.Weapons.Bomb, Constants.Weapons.Electromagnet }) {
             var ui = Load(() => PlayerInfo.SetWeaponAmmo(w, 2));
             GameObject tank = Scenes.Find("Tank1");
+            float health = tank.GetComponent<VechicleController>().health;
             Aim(tank.transform.position);
             Host.Run(0.1f);
             Fire(ui, w);
@@ -86,8 +87,11 @@ public class CombatTests {
                     Assert.Equal(5, Active<BulletController>());
                     break;
                 case Constants.Weapons.Explosive:
-                    Assert.True(RunUntil(() => tank.GetComponent<VechicleController>().GetHealthProc() < 1, 4f));
+                    Assert.True(RunUntil(() => tank.GetComponent<VechicleController>().health < health, 4f));
                     Assert.Equal(1, Effects("ExplosionBig"));
+                    Host.Run(2f);
+                    Fire(ui, w);
+                    Assert.True(RunUntil(() => tank == null, 4f));
                     break;
                 case Constants.Weapons.AirSupport:
                     Assert.Equal(1, Active<MarkerController>());

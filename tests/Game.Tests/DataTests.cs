@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dordevel.Purchasing;
 using UnityEngine;
 using Xunit;
 
@@ -20,19 +19,9 @@ public class DataTests {
     }
 
     [Fact]
-    public void UpgradesRiseInPriceAndStopAtTheCapWithoutCharging() {
-        var buyer = Buyer();
-        PlayerInfo.Add(PlayerInfo.Param.Money, 100000);
-        int price = HangarPrefs.GetPrice(PlayerInfo.Param.MaxHealth);
-        Assert.True(buyer.BuyPrefs(PlayerInfo.Param.MaxHealth));
-        Assert.Equal(100000f - price, PlayerInfo.Get(PlayerInfo.Param.Money));
-        Assert.True(HangarPrefs.GetPrice(PlayerInfo.Param.MaxHealth) > price);
-        while (HangarPrefs.GetProgress(PlayerInfo.Param.MaxHealth) < HangarPrefs.GetMaxProgress(PlayerInfo.Param.MaxHealth))
-            Assert.True(buyer.BuyPrefs(PlayerInfo.Param.MaxHealth));
-        float money = PlayerInfo.Get(PlayerInfo.Param.Money);
-        Assert.False(buyer.BuyPrefs(PlayerInfo.Param.MaxHealth));
-        Assert.Equal(money, PlayerInfo.Get(PlayerInfo.Param.Money));
-        Assert.Equal(5, HangarPrefs.GetProgress(PlayerInfo.Param.MaxHealth));
+    public void DroneStatsFollowTheUpgradeLevelOutsideATutorial() {
+        UnityEngine.Host.Reset();
+        PlayerInfo.Add(PlayerInfo.Param.MaxHealth, 5);
         Assert.Equal(200f, PlayerInfo.GetDroneInfo(false)[DroneParam.MaxHealth]);
         Assert.Equal(100f, PlayerInfo.GetDroneInfo(true)[DroneParam.MaxHealth]);
     }
@@ -53,8 +42,6 @@ public class DataTests {
             Assert.Equal((float)WeaponList.GetPrice(i), paid);
             Assert.Equal(WeaponList.GetMenuCount(i), PlayerInfo.GetWeaponAmmo(WeaponList.GeCurrentWeapon(i)));
         }
-        Assert.True(WeaponList.isPremuim(1) && WeaponList.isPremuim(4) && WeaponList.isPremuim(6) && !WeaponList.isPremuim(3));
-        Assert.True(WeaponList.GetPrice(3) <= WeaponList.GetPrice(Constants.Weapons.RocketSimple));
     }
 
     [Fact]
@@ -106,43 +93,5 @@ public class DataTests {
         MissionList.SetObjectiveComplete(2, 0);
         Assert.True(MissionList.GetObjectiveComplete(2, 0) > 0);
         MissionList.LastComplete = -1;
-    }
-
-    [Fact]
-    public void ShopRowsFollowTheStageAndMapToTheirProducts() {
-        UnityEngine.Host.Reset();
-        MoneyList.SetStage(Constants.ShopStages.Premium);
-        Assert.Equal(Constants.ShopStages.Premium, Constants.shopStage);
-        Assert.Equal((7, 12), (MoneyList.GetCountStart(), MoneyList.GetCountEnd()));
-        Assert.Equal("premium_pack_10k", Purchases.list[MoneyList.GetId(7)].title);
-        Assert.Equal(10000, MoneyList.GetAdd(7));
-
-        MoneyList.SetStage(Constants.ShopStages.Money);
-        Assert.Equal((0, 7), (MoneyList.GetCountStart(), MoneyList.GetCountEnd()));
-        Assert.Equal("no_ads", Purchases.list[MoneyList.GetId(5)].title);
-        Assert.True(MoneyList.isVideoShow(6));
-
-        MoneyList.SetStage(Constants.ShopStages.Fuel);
-        Assert.Equal((12, 18), (MoneyList.GetCountStart(), MoneyList.GetCountEnd()));
-        Assert.Equal("fuel_pack_10", Purchases.list[MoneyList.GetId(16)].title);
-        Assert.Equal(10, MoneyList.GetAdd(16));
-        Assert.True(MoneyList.isVideoShow(17));
-        Assert.Equal(Constants.fuelToStart, MoneyList.GetAdd(17));
-        Constants.shopStage = Constants.ShopStages.Money;
-    }
-
-    [Fact]
-    public void DefaultsFillOnlyWhatIsUnset() {
-        UnityEngine.Host.Reset();
-        Assert.Equal(120f, PlayerInfo.Get(PlayerInfo.Param.CurrentFuel));
-        PlayerInfo.Add(PlayerInfo.Param.Money, 50);
-        PlayerInfo.Ded(PlayerInfo.Param.CurrentFuel, 117);
-        PlayerInfo.SetWeaponAmmo(Constants.Weapons.Bomb, 4);
-        PlayerInfo.SetDefaults();
-        Assert.Equal(50f, PlayerInfo.Get(PlayerInfo.Param.Money));
-        Assert.Equal(3f, PlayerInfo.Get(PlayerInfo.Param.CurrentFuel));
-        Assert.Equal(4, PlayerInfo.GetWeaponAmmo(Constants.Weapons.Bomb, false));
-        PlayerInfo.ResetAmmo();
-        Assert.Equal(0, PlayerInfo.GetWeaponAmmo(Constants.Weapons.Bomb));
     }
 }

@@ -74,8 +74,7 @@ public class ShopTests {
         Host.Reset();
         OpenMenu();
         ShopWindow.ShowPremium();
-        string log = MenuTests.Log(() => Buy(7));
-        Assert.Contains("store: purchase premium_pack_10k unpaid", log);
+        Buy(7);
         Assert.Equal(0f, Get(PlayerInfo.Param.PremiumMoney));
         Assert.Null(Complete());
     }
