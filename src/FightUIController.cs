@@ -94,7 +94,7 @@ using UnityStandardAssets.ImageEffects;
 		private int _specialShotCounter;
 		private MechPhysics _mechPhysics;
 		private Vector2 CENTER_SCREEN;
-		private Constants.Weapons oldW;
+		private Constants.Weapons? oldW;
 
 		public override void ReadAmmo() {
 			otherWeaponButton.SetActive(false);
@@ -327,15 +327,15 @@ using UnityStandardAssets.ImageEffects;
 				// если бомба есть, то выкидываем ее
 				if (initAmmoCount[(int)Constants.Weapons.Bomb] > 0) {
 					// Saves the current weapon so that leaving the bottom camera can restore it.
-					// Constants.Weapons.None means nothing is saved.
+					// null means nothing is saved.
 					oldW = choosenWeapon;
 					SetWeapon(Constants.Weapons.Bomb);
 				}
 			}
 			else {
-				if (oldW != Constants.Weapons.None) {
-					SetWeapon(oldW);
-					oldW = Constants.Weapons.None;
+				if (oldW != null) {
+					SetWeapon(oldW.Value);
+					oldW = null;
 				}
 			}
 			if (cabine != null) {
@@ -420,6 +420,7 @@ using UnityStandardAssets.ImageEffects;
 		public override void SetWeapon(Constants.Weapons w) {
 			choosenWeaponId = (int) w;
 			choosenWeapon = w;
+			ammoCountText.gameObject.SetActive(choosenWeapon != Constants.Weapons.None);
 			UpdateAmmo();
 			FightInventoryPanel.Show(choosenWeaponId);
 		}

@@ -151,7 +151,7 @@ public class ShopWindow : MonoBehaviour {
     {
         // The currency is added before the buyer views refresh, so they show the new balance.
         PlayerInfo.Add(param, MoneyList.GetAdd(BuyerManager.buyId));
-        instance.buyer.SetValues(false);
+        instance.buyer.SetValues(param == PlayerInfo.Param.CurrentFuel);
 		PurchasesPopup.ShowComplete(MoneyList.GetAdd(BuyerManager.buyId), MoneyList.GetSprite(BuyerManager.buyId), null);
 		if (BuySuccess != null) BuySuccess ();
 

@@ -220,7 +220,7 @@ public class WindowShopController : IWindow
                     AdData.ShowVideoAd("add_fuel", (item) =>
                     {
                         PlayerInfo.Add(PlayerInfo.Param.CurrentFuel, MoneyList.GetAdd(wp));
-                        ShopWindow.instance.buyer.SetValues(false);
+                        ShopWindow.instance.buyer.SetValues(true);
                         Dictionary<string, object> param = new Dictionary<string, object>();
                         if (GameController.instance == null)
                             param.Add("current_level", Constants.missionScenes[Constants.currentScene].ToString());
