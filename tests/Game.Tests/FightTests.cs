@@ -38,6 +38,7 @@ public class FightTests {
         Assert.Equal(1f, ui.health.fillAmount);
         Assert.True(ui.GetAccel().gameObject.activeSelf);
         Assert.False(ui.GetJoystick().gameObject.activeSelf);
+        Assert.False(ui.switchWeapon.activeSelf);
         Assert.Equal(1f, Time.timeScale);
     }
 
@@ -54,6 +55,7 @@ public class FightTests {
         Host.Release(stick, new Vector2(303, 195));
         Assert.InRange(drone.transform.eulerAngles.y, 45f, 75f);
         Assert.InRange(drone.GetVelocity(), 30f, 41f);
+        Assert.NotEqual(0f, ui.cabine.SpeedmeterPointer.transform.localEulerAngles.z);
         Assert.NotEqual(shown, ui.distanceText.text);
         Assert.EndsWith((drone.GetDistance() / 1000f).ToString("0.000") + " " + Localizator.s("km"), ui.distanceText.text);
 
@@ -72,6 +74,7 @@ public class FightTests {
         });
         Assert.Same(Icon(ui, Constants.Weapons.RocketSimple), Shown(ui));
         Assert.Equal("3", ui.ammoCountText.text);
+        Assert.True(ui.switchWeapon.activeSelf);
         ui.SwitchWeapon();
         Assert.Same(Icon(ui, Constants.Weapons.Bomb), Shown(ui));
         Assert.Equal("2", ui.ammoCountText.text);
@@ -105,6 +108,11 @@ public class FightTests {
         Assert.Equal(DroneCameraController.CamType.Front, cam.GetCurrentCam());
         Assert.Same(Icon(ui, Constants.Weapons.RocketSimple), Shown(ui));
         Assert.InRange((cam.GetCamera().transform.forward - WorldManager.instance.GetDrone().GetForward()).magnitude, 0f, 0.02f);
+        ui.SwitchWeapon(true);
+        ui.ChangeCam();
+        Assert.True(ui.ammoCountText.gameObject.activeSelf);
+        ui.ChangeCam();
+        Assert.Same(Icon(ui, Constants.Weapons.None), Shown(ui));
     }
 
     [Fact]

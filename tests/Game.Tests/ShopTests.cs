@@ -55,6 +55,7 @@ public class ShopTests {
         float fuel = Get(PlayerInfo.Param.CurrentFuel);
         Buy(15);
         Assert.Equal(fuel + 20, Get(PlayerInfo.Param.CurrentFuel));
+        Assert.Equal((fuel + 20) + "/120", WindowMainController.instance.Fuel.text);
         Assert.Equal("+20", Complete().Message.text);
         Complete().Click();
         Host.Click(MenuTests.Find("shop_popup_button_money"));
@@ -95,6 +96,7 @@ public class ShopTests {
         Advertisement.result = ShowResult.Finished;
         Buy(17);
         Assert.Equal(fuel + Constants.fuelToStart, Get(PlayerInfo.Param.CurrentFuel));
+        Assert.Equal((fuel + Constants.fuelToStart) + "/120", WindowMainController.instance.Fuel.text);
     }
 
     [Fact]

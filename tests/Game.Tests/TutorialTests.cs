@@ -81,6 +81,9 @@ public class TutorialTests {
         Assert.True(found == expected.Length, string.Join(" | ", seen));
         Assert.True(ui.missionCompletePopup.activeSelf);
         Assert.Equal(MissionList.MissionState.Completed, MissionList.GetState(scene));
+        Assert.Equal(scene >= 2, ui.ammoCountText.gameObject.activeSelf);
+        Wait(10);
+        Assert.DoesNotContain(Localizator.s("lost_weapon"), seen);
     }
 
     [Fact]
