@@ -15,9 +15,9 @@ public class BulletController : MonoBehaviour
     private bool _isExplosive;
     private float _time;
 
-    public void Launch(Vector3 from, Vector3 to, float damage, bool small, bool isExplosive)
+    public void Launch(Vector3 from, Vector3 to, float damage, bool small, bool isExplosive, float speed)
     {
-        Launch(from, to - from, null, damage, isExplosive, 300f);
+        Launch(from, to - from, null, damage, isExplosive, speed);
     }
 
     /// <summary>

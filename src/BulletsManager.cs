@@ -14,7 +14,7 @@ public class BulletsManager : MonoBehaviour
 		enemyBullets = new GOStack (Resources.Load ("Weapons/Bullet2") as GameObject, 50, gameObject);
 	}
 
-	public void Shot(Vector3 from, Vector3 direction, float damage, int layer, bool small = true,bool isExplosive = false)
+	public void Shot(Vector3 from, Vector3 direction, float damage, int layer, bool small = true,bool isExplosive = false, float speed = 300f)
 	{
 		GameObject b = null;
 
@@ -37,7 +37,7 @@ public class BulletsManager : MonoBehaviour
 		    Vector3 to = from + direction;
 		    // The bullet's layer is set to the caller's layer, which decides what it may hit.
 		    b.gameObject.layer = layer;
-			b.GetComponent<BulletController>().Launch(from, to, damage, small, isExplosive);
+			b.GetComponent<BulletController>().Launch(from, to, damage, small, isExplosive, speed);
 		}
 	}
 

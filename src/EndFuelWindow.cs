@@ -30,19 +30,27 @@ public class EndFuelWindow : MonoBehaviour
     
     public static void Show(Action onClosed = null, Action onShop1 = null, Action onShop2 = null, Action onShop3 = null)
     {
+        EndFuelClosed = onClosed;
+        EndFuelWindow.onShop1 = onShop1;
+        EndFuelWindow.onShop2 = onShop2;
+        EndFuelWindow.onShop3 = onShop3;
+        if(EndFuelScreen != null)
+        {
+            EndFuelScreen.SetActive(true);
+        }
 
-        // Show ignores its callbacks and instead calls a static Java method through the Android
-        // bridge, which works only on Android.
-        AndroidJavaObject jc = new AndroidJavaObject("com.u.p");
- 
-        jc.CallStatic("out_of_fuel");
+        // The Android side is told through a static Java method; the bridge works only on Android.
+        using (AndroidJavaObject jc = new AndroidJavaObject("com.u.p"))
+        {
+            jc.CallStatic("out_of_fuel");
+        }
     }
 
     public static void OpenShop()
     {
         SoundManager.Play("click");
                 
-        // The static shop callbacks are passed on here; Show does not set them.
+        // The shop callbacks that Show stored are passed on here.
         ShopWindow.ShowFuel(onShop1, onShop2, onShop3);
         if(EndFuelScreen != null)
         {

@@ -561,7 +561,7 @@ using UnityStandardAssets.ImageEffects;
 							continue;
 						}
 						var pos = GetScreenPosition(vechicles[i].position);
-						if (pos.x >= 0 && pos.x < WorldManager.instance.droneCamera.GetCamera().pixelWidth && pos.y >= 0 && pos.y < WorldManager.instance.droneCamera.GetCamera().pixelHeight) {
+						if (pos.x >= 0 && pos.x < WorldManager.instance.droneCamera.GetCamera().pixelWidth / transform.localScale.x && pos.y >= 0 && pos.y < WorldManager.instance.droneCamera.GetCamera().pixelHeight / transform.localScale.y) {
 							// Compares squared distances in canvas units, so the limit is
 							// maxLockDistance2 (maxLockDistance squared). For example, a limit of
 							// 50 becomes 2500, and a target 30 units right and 40 up gives 900 +

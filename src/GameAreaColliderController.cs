@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The trigger volume of the game area. Calls back once when the drone leaves it before the mission
-/// is complete.
+/// The trigger volume of the game area. Calls back once when the drone leaves it.
 /// </summary>
 public class GameAreaColliderController : MonoBehaviour
 {
@@ -16,7 +15,7 @@ public class GameAreaColliderController : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (_onLeaved == null || WorldManager.instance.isMissionComplete || other.GetComponentInParent<IDrone>() == null || WorldManager.instance.GetDrone() == null)
+        if (_onLeaved == null || other.GetComponentInParent<IDrone>() == null || WorldManager.instance.GetDrone() == null)
             return;
         Action onLeaved = _onLeaved;
         _onLeaved = null;

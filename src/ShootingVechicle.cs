@@ -22,8 +22,9 @@ public class ShootingVechicle : MachineGunTower
     {
         base.Init();
 
-        // Start direction is kept so that locked axes can be reset to it every frame.
-        _rotateAngle = _startRotateAngle = gunRotatePoint.forward;
+        // Start angles are kept so that locked axes can be reset to them every frame.
+        _rotateAngle = gunRotatePoint.forward;
+        _startRotateAngle = gunRotatePoint.localEulerAngles;
         _onTarget = false;
     }
 
@@ -115,7 +116,7 @@ public class ShootingVechicle : MachineGunTower
         _rotateAngle = Vector3.RotateTowards(_rotateAngle, direction, Mathf.PI / 2f * Time.fixedDeltaTime, 1f);
         gunRotatePoint.transform.forward = _rotateAngle;
 
-        // Locked axes and roll are copied back from the start direction after rotating.
+        // Locked axes and roll are copied back from the start angles after rotating.
         Vector3 localAngle = gunRotatePoint.transform.localEulerAngles;
 
         if(!gunRotateX)

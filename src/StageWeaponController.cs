@@ -86,7 +86,7 @@ public class StageWeaponController : IWindow
 		GameController.instance.tutor.Close();
 
 		// Scrolling and the layout group are switched off so the highlighted cells stay where the
-		// overlay frame was placed while they are reparented.
+		// overlay frame was placed while they are reparented; the tutorial purchase turns them on.
 		Scroll.verticalNormalizedPosition = 0.58f;
 		Scroll.enabled = false;
 		WeaponInner.GetComponent<VerticalLayoutGroup>().enabled = false;
@@ -192,6 +192,8 @@ public class StageWeaponController : IWindow
 		if (GameController.instance.tutor.currentTutor == 3) 
 		{
 			GameController.instance.tutor.Close();			          
+			Scroll.enabled = true;
+			WeaponInner.GetComponent<VerticalLayoutGroup>().enabled = true;
 			GameController.instance.tutor.Show(4, WindowMainController.instance.gameObject, "main_left_bottom", new Vector2(1f, 1f), new Vector2(-100f, 0f));
 			GameController.instance.tutor.Show(4, WindowMainController.instance.gameObject, "main_left_inner", new Vector2(1f, 1f), new Vector2(-100f, 0f));
 			GameController.instance.tutor.Show(4, WindowMainController.instance.gameObject, "button_back", new Vector2(0.7f, 0.7f), new Vector2(95f, -97f));

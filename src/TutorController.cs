@@ -40,7 +40,6 @@ public class TutorController : MonoBehaviour
 
 		bg = SFun.getChildGameObject(gameObject, "bg");
 		circle_frame = SFun.getChildGameObject(gameObject, "tutor_frame");
-		PlayerPrefs.SetInt("tutor", 6);
 		if (PlayerPrefs.GetInt("tutor") == 0) 
 		{
 			currentTutor = 6;
@@ -117,12 +116,12 @@ public class TutorController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Restores every moved element to its old parent and sibling index, in the order they were
-	/// moved.
+	/// Restores every moved element to its old parent and sibling index, in the reverse of the
+	/// order they were moved.
 	/// </summary>
 	public void Close(bool skip = false)
 	{
-		for(var i = 0; i < rectObjects.Count; i++)
+		for(var i = rectObjects.Count - 1; i >= 0; i--)
         {
 			rectObjects[i].transform.SetParent (parents [i]);
 			rectObjects[i].SetSiblingIndex(indexes[i]);

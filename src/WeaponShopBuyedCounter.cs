@@ -40,6 +40,7 @@ public class WeaponShopBuyedCounter : MonoBehaviour
     public void Show(int weaponId, int lastCount, int endCount)
     {
         StopAllCoroutines();
+        CancelInvoke();
 
         if (_showed)
         {

@@ -97,8 +97,8 @@ public class WindowMainController : IWindow
     public void ShowFloatWindow()
     {
         FloatWindow.SetActive(true);
-        // Each call starts a new two-second coroutine and none is cancelled, so a second show
-        // within two seconds can be closed early by the first timer.
+        // Each call cancels the earlier timer and starts a new two-second one.
+        StopAllCoroutines();
         StartCoroutine(CloseFloatW(2f));
     }
 

@@ -102,9 +102,6 @@ public class WindowPauseController : MonoBehaviour {
 
 	public void GoHangar()
     {
-        // Hide also calls onClose, so this path invokes the callback twice.
-        if (onClose != null)
-            onClose();
 		Hide();
         SoundManager.Play("click", false, true);
         WorldManager.instance.GoHangar();

@@ -201,10 +201,12 @@ public class WorldManager : BaseManager {
         }
 
         missionController = IMissionController.createInstance(MissionInfo.Create(mission, targets, friends, objectives, missionZoneCollider));
-        // Leaving the game area ends the mission as a failure right away, without waiting for the
-        // one-second CheckMission poll.
+        // Leaving the game area before the mission is complete ends it as a failure right away,
+        // without waiting for the one-second CheckMission poll.
         gameAreaColliderController.SetOnMissionAreaLeaved(() =>
             {
+                if (isMissionComplete)
+                    return;
                 drone.OnMissionAreaLeaved();
                 SetFollowing(false);
                 
@@ -219,7 +221,10 @@ public class WorldManager : BaseManager {
             StartCoroutine("CheckMission");
         }
         else
+        {
             GoToScene(Constants.Window.Main, Constants.Stage.Mission);
+            return;
+        }
 
         // Reads the result immediately, so a mission that is already complete at start blocks any
         // later MissionComplete call through its early return.
@@ -658,9 +663,10 @@ public class WorldManager : BaseManager {
             Debug.LogError("There are no level area in scene!");
             result = false;
         }
-        // Runs even when the null check above has failed, so a missing area controller throws here
-        // rather than returning false.
-        gameAreaColliderController.gameObject.layer = 14;
+        else
+        {
+            gameAreaColliderController.gameObject.layer = 14;
+        }
         return result;
     }
 
@@ -834,11 +840,11 @@ public class WorldManager : BaseManager {
     {
         if (bullets == null) return;
         // Bullets home on the camera's locked target unless a tower fired or the rotate control is
-        // in use. The free-flight call drops the shotGun and speed arguments.
+        // in use. A free-flight shotgun pellet keeps the spread its caller gave its direction.
         if (droneCamera.isTarget() != null && !isTower && !_fightUiController.RotateMove.isUse) //если прицелились во что то
             bullets.Shot(from, droneCamera.isTarget().transform, damage, layer, small, isExplosive, shotGun, speed);
         else
-            bullets.Shot(from, direction, damage, layer, small, isExplosive);
+            bullets.Shot(from, direction, damage, layer, small, isExplosive, speed);
     }
 
     /* Rockets */

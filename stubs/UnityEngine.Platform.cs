@@ -47,10 +47,11 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string className;
         public AndroidJavaObject(string className) { this.className = className; }
         public void CallStatic(string methodName) { Debug.Log("android: " + className + "." + methodName); }
+        public void Dispose() { }
     }
 }

@@ -158,6 +158,36 @@ public class CombatTests {
     }
 
     [Fact]
+    public void AShotWithNoTargetFliesAtItsWeaponsSpeed() {
+        var ui = Load(() => PlayerInfo.SetWeaponAmmo(Constants.Weapons.Explosive, 1));
+        WorldManager.instance.GetDrone().SetRotation(new Vector3(-45, 0, 0));
+        Host.Run(0.1f);
+        Vector3 from = WorldManager.instance.GetDrone().GetFirePosition();
+        Fire(ui, Constants.Weapons.Explosive);
+        Host.Run(0.1f);
+        Assert.InRange(Vector3.Distance(from, Object.FindObjectOfType<BulletController>().transform.position), 8f, 20f);
+    }
+
+    [Fact]
+    public void ATurretWithAFixedAxisKeepsItsStartAngleOnIt() {
+        Load();
+        ShootingVechicle turret = Object.FindObjectOfType<ShootingVechicle>();
+        turret.gunRotateX = false;
+        Host.Run(0.5f);
+        Assert.Equal(180f, turret.transform.localEulerAngles.y, 1);
+        Assert.Equal(0f, turret.transform.localEulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void AMissionWithoutAGameAreaGoesBackToTheMenu() {
+        Load();
+        Host.Scenes = name => name == "Mission8" ? Scenes.Read(name).Replace("gameAreaColliderController=GameArea; ", "") : Scenes.Read(name);
+        SceneManager.LoadScene("Mission8");
+        Host.Run(0.1f);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void F7_TheTurretShootsTheDroneDownAndTheMissionFails() {
         var ui = Load();
         Host.Run(2.5f);

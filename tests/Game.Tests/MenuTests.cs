@@ -114,6 +114,11 @@ public class MenuTests {
         Assert.Equal(WeaponList.GetMenuCount(0).ToString(), Find("inv0", "AmmoCount").GetComponent<Text>().text);
         Assert.Equal(SFun.SetPrice((int)PlayerInfo.Get(PlayerInfo.Param.Money)), WindowMainController.instance.AllMoney.text);
 
+        PlayerInfo.Add(PlayerInfo.Param.Money, WeaponList.GetPrice(2));
+        Host.Click(Find("weapon_num2", "weapon_cell_buy"));
+        Host.Run(4f);
+        Assert.Equal(WeaponList.GetMenuCount(2).ToString(), Find("WeaponShopBuyedCounter", "Counter").GetComponent<Text>().text);
+
         Host.Click(Find("weapon_num1", "weapon_cell_buy"));
         Popup popup = UnityEngine.Object.FindObjectOfType<Popup>();
         Assert.Equal(Localizator.s("end_money_text"), popup.Message.text);
@@ -123,6 +128,34 @@ public class MenuTests {
         Assert.Null(UnityEngine.Object.FindObjectOfType<Popup>());
         Assert.Equal(Constants.ShopStages.Premium, Constants.shopStage);
         Assert.NotNull(Find("ShopScreen"));
+    }
+
+    [Fact]
+    public void M3_SavedTutorialStepRunsTheShopStepAndGivesItsPlacesBack() {
+        Host.Reset();
+        PlayerPrefs.SetInt("tutor", 3);
+        LoadMenu(Constants.Window.Main);
+        WindowsManager manager = UnityEngine.Object.FindObjectOfType<WindowsManager>();
+        Transform bottom = Find("main_left_bottom").transform;
+        Transform inner = Find("main_left_inner").transform;
+        Transform main = bottom.parent;
+        int bottomIndex = bottom.GetSiblingIndex();
+        manager.ShowStage(1);
+        TutorController tutor = GameController.instance.tutor;
+        Assert.Equal(3, tutor.GetCurrentTutor());
+        Assert.Same(tutor.transform, inner.parent);
+        Assert.False(Find("weapon_scroll").GetComponent<ScrollRect>().enabled);
+
+        tutor.Close();
+        Assert.Same(main, bottom.parent);
+        Assert.Equal(bottomIndex, bottom.GetSiblingIndex());
+        Assert.Equal(bottomIndex + 1, inner.GetSiblingIndex());
+
+        manager.ShowStage(1);
+        StageWeaponController.instance.BuyWeapon(3);
+        Assert.Equal(4, tutor.GetCurrentTutor());
+        Assert.True(Find("weapon_scroll").GetComponent<ScrollRect>().enabled);
+        Assert.True(Find("weapon_inner").GetComponent<VerticalLayoutGroup>().enabled);
     }
 
     [Fact]
@@ -183,6 +216,12 @@ public class MenuTests {
         Assert.Contains("android: com.u.p.out_of_fuel", log);
         Assert.Equal(0f, Fuel);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Host.Run(0.1f);
+        Assert.Equal(Localizator.s("fuel_head").Replace("$$", Constants.fuelToStart.ToString()), Find("FuelPopup", "Title").GetComponent<Text>().text);
+        Find("FuelPopup").GetComponent<FuelWindow>().OpenShop();
+        Assert.Null(Find("FuelPopup"));
+        Assert.Equal(Constants.ShopStages.Fuel, Constants.shopStage);
+        Assert.NotNull(Find("ShopScreen"));
     }
 
     [Fact]
