@@ -180,10 +180,7 @@ public class CombatTests {
 
     [Fact]
     public void AMissionWithoutAGameAreaGoesBackToTheMenu() {
-        Load();
-        Host.Scenes = name => name == "Mission8" ? Scenes.Read(name).Replace("gameAreaColliderController=GameArea; ", "") : Scenes.Read(name);
-        SceneManager.LoadScene("Mission8");
-        Host.Run(0.1f);
+        Load(() => Host.Scenes = name => name == "Mission8" ? Scenes.Read(name).Replace("gameAreaColliderController=GameArea; ", "") : Scenes.Read(name));
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     }
 
