@@ -1,5 +1,5 @@
-// Stand-in for Unity's prefab and scene files (no Unity counterpart): builds the objects of a view, the plain
-// text form of DESIGN.md section 4, outside the scene.
+// Stand-in for Unity's prefab and scene files (no Unity counterpart): builds the objects of a view, a plain
+// text form of a prefab or scene, outside the scene.
 using System;
 using System.Collections;
 using System.Collections.Generic;

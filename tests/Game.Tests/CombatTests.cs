@@ -50,7 +50,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F3_HoldingFireDestroysTheTargetAndPaysForIt() {
+    public void HoldingFireDestroysTheTargetAndPaysForIt() {
         var ui = Load();
         GameObject tank = Scenes.Find("Tank1");
         float money = PlayerInfo.Get(PlayerInfo.Param.Money);
@@ -66,7 +66,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F4_EachSpecialWeaponSpendsAmmoAndDoesItsEffect() {
+    public void EachSpecialWeaponSpendsAmmoAndDoesItsEffect() {
         foreach (Constants.Weapons w in new[] { Constants.Weapons.RocketSimple, Constants.Weapons.Shotgun, Constants.Weapons.Explosive,
                      Constants.Weapons.AirSupport, Constants.Weapons.Bomb, Constants.Weapons.Electromagnet }) {
             var ui = Load(() => PlayerInfo.SetWeaponAmmo(w, 2));
@@ -112,7 +112,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F4_TheAutoRocketLocksAfterTwoSecondsOnAVehicle() {
+    public void TheAutoRocketLocksAfterTwoSecondsOnAVehicle() {
         var ui = Load(() => PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketAuto, 2));
         GameObject tank = Scenes.Find("Tank1");
         Aim(tank.transform.position);
@@ -145,7 +145,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F4_AnEmptyWeaponWithRefillAllowedOpensTheRefillDialog() {
+    public void AnEmptyWeaponWithRefillAllowedOpensTheRefillDialog() {
         var ui = Load(() => PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketSimple, 1));
         Fire(ui, Constants.Weapons.RocketSimple);
         Host.Run(2.5f);
@@ -185,7 +185,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F7_TheTurretShootsTheDroneDownAndTheMissionFails() {
+    public void TheTurretShootsTheDroneDownAndTheMissionFails() {
         var ui = Load();
         Host.Run(2.5f);
         Assert.InRange(ui.health.fillAmount, 0.01f, 0.99f);
@@ -196,7 +196,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F8_DestroyingAllTargetsCompletesTheMissionAndTheMapShowsIt() {
+    public void DestroyingAllTargetsCompletesTheMissionAndTheMapShowsIt() {
         var ui = Load();
         float money = PlayerInfo.Get(PlayerInfo.Param.Money), premium = PlayerInfo.Get(PlayerInfo.Param.PremiumMoney);
         Host.Press(ui.fireButton, Vector2.zero);
@@ -222,7 +222,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F9_FlyingOutOfTheGameAreaFailsAtOnce() {
+    public void FlyingOutOfTheGameAreaFailsAtOnce() {
         var ui = Load();
         IDrone drone = WorldManager.instance.GetDrone();
         drone.SetPosition(new Vector3(0, 40, 790));
@@ -233,7 +233,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F10_ATreeHitByTheDroneOrAShotBreaks() {
+    public void ATreeHitByTheDroneOrAShotBreaks() {
         var ui = Load();
         GameObject shot = Scenes.Find("Tree1"), flown = Scenes.Find("Tree3");
         Aim(shot.transform.position);
@@ -248,7 +248,7 @@ public class CombatTests {
     }
 
     [Fact]
-    public void F13_TheFightLogsItsAnalytics() {
+    public void TheFightLogsItsAnalytics() {
         string log = MenuTests.Log(() => Load());
         Assert.Contains("LevelStarted_Mission8", log);
         Assert.Contains("mplitude", log);

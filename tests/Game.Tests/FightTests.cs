@@ -27,7 +27,7 @@ public class FightTests {
     }
 
     [Fact]
-    public void F1_MissionStartFillsTheHudAndMarksTheTargets() {
+    public void MissionStartFillsTheHudAndMarksTheTargets() {
         Host.Reset();
         var ui = Load();
         Assert.Equal(Localizator.s("mission_descr8").ToUpper(), ui.missionText.text);
@@ -43,7 +43,7 @@ public class FightTests {
     }
 
     [Fact]
-    public void F2_JoystickAndAutopilotSteerTheFlyingDrone() {
+    public void JoystickAndAutopilotSteerTheFlyingDrone() {
         Host.Reset();
         var ui = Load(() => PlayerPrefs.SetInt("accel", 0));
         IDrone drone = WorldManager.instance.GetDrone();
@@ -66,7 +66,7 @@ public class FightTests {
     }
 
     [Fact]
-    public void F5_SwitchButtonAndSwipeSkipEmptyWeapons() {
+    public void SwitchButtonAndSwipeSkipEmptyWeapons() {
         Host.Reset();
         var ui = Load(() => {
             PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketSimple, 3);
@@ -91,7 +91,7 @@ public class FightTests {
     }
 
     [Fact]
-    public void F6_BottomCameraPicksTheBombAndFrontRestoresTheWeapon() {
+    public void BottomCameraPicksTheBombAndFrontRestoresTheWeapon() {
         Host.Reset();
         var ui = Load(() => {
             PlayerInfo.SetWeaponAmmo(Constants.Weapons.RocketSimple, 3);
@@ -116,7 +116,7 @@ public class FightTests {
     }
 
     [Fact]
-    public void F12_MissionInfoPopupPausesAndResumes() {
+    public void MissionInfoPopupPausesAndResumes() {
         Host.Reset();
         var ui = Load();
         ui.ShowMissionInfo();
@@ -129,7 +129,7 @@ public class FightTests {
     }
 
     [Fact]
-    public void M8_PauseTogglesChangeTheLiveJoystickAndAccelerometer() {
+    public void PauseTogglesChangeTheLiveJoystickAndAccelerometer() {
         Host.Reset();
         var ui = Load(() => PlayerPrefs.SetInt("accel", 0));
         IDrone drone = WorldManager.instance.GetDrone();

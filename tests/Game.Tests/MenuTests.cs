@@ -49,7 +49,7 @@ public class MenuTests {
     private static float Fuel => PlayerInfo.Get(PlayerInfo.Param.CurrentFuel);
 
     [Fact]
-    public void M1_StagesWalkForwardAndBackToTheStartScreen() {
+    public void StagesWalkForwardAndBackToTheStartScreen() {
         Host.Reset();
         LoadMenu();
         Assert.NotNull(Find("WindowStart"));
@@ -72,7 +72,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M2_MapPicksMissionsDropsTheFlagAndLockedOnesHideStart() {
+    public void MapPicksMissionsDropsTheFlagAndLockedOnesHideStart() {
         Host.Reset();
         MissionList.SetComplete(0);
         LoadMenu();
@@ -99,7 +99,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M3_WeaponShopSellsAmmoAndShortMoneyShowsThePopupWithoutCharging() {
+    public void WeaponShopSellsAmmoAndShortMoneyShowsThePopupWithoutCharging() {
         Host.Reset();
         LoadMenu();
         StartMenu().ShowStage(true);
@@ -131,7 +131,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M3_SavedTutorialStepRunsTheShopStepAndGivesItsPlacesBack() {
+    public void SavedTutorialStepRunsTheShopStepAndGivesItsPlacesBack() {
         Host.Reset();
         PlayerPrefs.SetInt("tutor", 3);
         LoadMenu(Constants.Window.Main);
@@ -159,7 +159,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M4_HangarUpgradesUpToTheCapAndShortPremiumShowsThePopup() {
+    public void HangarUpgradesUpToTheCapAndShortPremiumShowsThePopup() {
         Host.Reset();
         LoadMenu();
         WindowsManager manager = StartMenu();
@@ -187,7 +187,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M5_StartChargesFuelPlaysTheComicOnceAndLoadsTheMission() {
+    public void StartChargesFuelPlaysTheComicOnceAndLoadsTheMission() {
         Host.Reset();
         LoadMenu();
         WindowsManager manager = StartMenu();
@@ -208,7 +208,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M5_TooLittleFuelCallsAndroidAndLoadsNothing() {
+    public void TooLittleFuelCallsAndroidAndLoadsNothing() {
         Host.Reset();
         PlayerInfo.Add(PlayerInfo.Param.CurrentFuel, -120);
         LoadMenu(Constants.Window.Main);
@@ -225,7 +225,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M7_AlbumExchangesFiveDuplicatesForANewCard() {
+    public void AlbumExchangesFiveDuplicatesForANewCard() {
         Host.Reset();
         CardsList.SetCard(1, 1);
         CardsList.SetDuplicateCard(5);
@@ -248,7 +248,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M8_MenuSettingsTogglesPersist() {
+    public void MenuSettingsTogglesPersist() {
         Host.Reset();
         LoadMenu();
         WindowPauseController.Show();
@@ -277,7 +277,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M9_HeaderShowsTheBalancesAndFuelRegenerates() {
+    public void HeaderShowsTheBalancesAndFuelRegenerates() {
         Host.Reset();
         PlayerInfo.Add(PlayerInfo.Param.Money, 1500);
         PlayerInfo.Add(PlayerInfo.Param.PremiumMoney, 20);
@@ -302,7 +302,7 @@ public class MenuTests {
     }
 
     [Fact]
-    public void M10_BackOnTheMapTheDailyGiftComesOnceThenTheRatePrompt() {
+    public void BackOnTheMapTheDailyGiftComesOnceThenTheRatePrompt() {
         Host.Reset();
         MissionList.SetComplete(0);
         LoadMenu(Constants.Window.Main);

@@ -41,7 +41,7 @@ public class ShopTests {
     }
 
     [Fact]
-    public void M6_TabsListTheirRowsPaidPacksAndWatchedVideosAreCredited() {
+    public void TabsListTheirRowsPaidPacksAndWatchedVideosAreCredited() {
         Host.Reset();
         OpenMenu();
         ShopWindow.ShowMoney();

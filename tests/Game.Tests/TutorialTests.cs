@@ -69,7 +69,7 @@ public class TutorialTests {
     [InlineData(5, "0.5 click:FirstButton press:Fire 16", "tutorial_repeatskills tutorial_killalltoend")]
     [InlineData(6, "5.5 steer:Joystick 24.5 press:Fire 25 tap:Switch press:Special release:Special 2.5 press:Special release:Special 5",
         "autopilot tutorial_fight_1 autopilot tutorial_fight_2 autopilot tutorial_fight_3 tutorial_fight_4")]
-    public void F11_TutorialLevelRunsItsStepsAndCompletes(int scene, string steps, string keys) {
+    public void TutorialLevelRunsItsStepsAndCompletes(int scene, string steps, string keys) {
         Load(scene);
         Play(steps);
         string[] expected = keys.Split(' ').Select(Localizator.s).ToArray();
@@ -87,7 +87,7 @@ public class TutorialTests {
     }
 
     [Fact]
-    public void F11_SkipTutorialCompletesAtOnce() {
+    public void SkipTutorialCompletesAtOnce() {
         Load(0);
         Wait(1);
         ui.SkipTutorial();
