@@ -84,7 +84,7 @@ public class BonusesManager
         {
             // Unused ammo is valued at its pack price times the share of a pack left, for example
             // 15 of 10-per-pack at 100 gives 150; the sum is not used afterwards.
-            long usedAmmo = 0;
+            long unusedAmmoValue = 0;
 
             var ammo = WorldManager.instance.fightUI.GetAmmo();
             for (int i = 0; i < ammo.Length; i++)
@@ -94,7 +94,7 @@ public class BonusesManager
 
                 if (count > 0 && price > 0 && ammo[i] > 0)
                 {
-                    usedAmmo += (long)((float)ammo[i] / (float)count * price);
+                    unusedAmmoValue += (long)((float)ammo[i] / count * price);
                 }
             }
         }

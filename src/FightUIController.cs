@@ -67,7 +67,7 @@ using UnityStandardAssets.ImageEffects;
 		public GameObject autotargetLabelTpl;
 		public RadarController radar;
 
-		private float maxLockDistance2;
+		private float maxLockDistanceSqr;
 		public float maxLockDistance;
 		private float unlockTime;
 		private GameObject locked;
@@ -94,7 +94,7 @@ using UnityStandardAssets.ImageEffects;
 		private int _specialShotCounter;
 		private MechPhysics _mechPhysics;
 		private Vector2 CENTER_SCREEN;
-		private Constants.Weapons? oldW;
+		private Constants.Weapons? weaponBeforeBottomCam;
 
 		public override void ReadAmmo() {
 			otherWeaponButton.SetActive(false);
@@ -109,7 +109,7 @@ using UnityStandardAssets.ImageEffects;
 
 		public override void SetDrone(IDrone drone) {
 			
-			maxLockDistance2 = maxLockDistance * maxLockDistance;
+			maxLockDistanceSqr = maxLockDistance * maxLockDistance;
 			
 			lockerCursorRT = lockerCursor.GetComponent<RectTransform>();
 			crossImage = cross.GetComponent<Image>();
@@ -145,9 +145,9 @@ using UnityStandardAssets.ImageEffects;
 			triggerMachineGun.triggers.Add(pointerUp);
 
 			triggerOtherWeapon = otherWeaponButton.transform.GetOrAddComponent<EventTrigger>();
-			var pointerDown2 = new EventTrigger.Entry();
-			pointerDown2.eventID = EventTriggerType.PointerDown;
-			pointerDown2.callback.AddListener((eventData) => {
+			var specialPointerDown = new EventTrigger.Entry();
+			specialPointerDown.eventID = EventTriggerType.PointerDown;
+			specialPointerDown.callback.AddListener((eventData) => {
 				// Slot 0 is always allowed to fire, whatever its ammo count.
 				if (ammoCount[choosenWeaponId] > 0 || choosenWeaponId == 0) {
 					// автонаведение ракет
@@ -180,11 +180,11 @@ using UnityStandardAssets.ImageEffects;
 				} 
 				return;
 			});
-			triggerOtherWeapon.triggers.Add(pointerDown2);
-			var pointerUp2 = new EventTrigger.Entry();
-			pointerUp2.eventID = EventTriggerType.PointerUp;
-			pointerUp2.callback.AddListener((eventData) => { droneFire.OnFireUpSpec(choosenWeapon); return; });
-			triggerOtherWeapon.triggers.Add(pointerUp2);
+			triggerOtherWeapon.triggers.Add(specialPointerDown);
+			var specialPointerUp = new EventTrigger.Entry();
+			specialPointerUp.eventID = EventTriggerType.PointerUp;
+			specialPointerUp.callback.AddListener((eventData) => { droneFire.OnFireUpSpec(choosenWeapon); return; });
+			triggerOtherWeapon.triggers.Add(specialPointerUp);
 
 			missionText.text = Localizator.s("mission_descr" + (Constants.currentScene + 1)).ToUpper();
 			var missionDescr = string.Empty;
@@ -328,14 +328,14 @@ using UnityStandardAssets.ImageEffects;
 				if (initAmmoCount[(int)Constants.Weapons.Bomb] > 0) {
 					// Saves the current weapon so that leaving the bottom camera can restore it.
 					// null means nothing is saved.
-					oldW = choosenWeapon;
+					weaponBeforeBottomCam = choosenWeapon;
 					SetWeapon(Constants.Weapons.Bomb);
 				}
 			}
 			else {
-				if (oldW != null) {
-					SetWeapon(oldW.Value);
-					oldW = null;
+				if (weaponBeforeBottomCam != null) {
+					SetWeapon(weaponBeforeBottomCam.Value);
+					weaponBeforeBottomCam = null;
 				}
 			}
 			if (cabine != null) {
@@ -517,11 +517,11 @@ using UnityStandardAssets.ImageEffects;
 				if (WorldManager.instance.droneCamera.GetCurrentCam() != DroneCameraController.CamType.Bottom)
 				{
 					Vector3 fireTarget;
-					MapActiveObject isTarget = WorldManager.instance.droneCamera.isTarget();
-					if (isTarget != null && !RotateMove.isUse)
+					MapActiveObject cameraTarget = WorldManager.instance.droneCamera.isTarget();
+					if (cameraTarget != null && !RotateMove.isUse)
 					{
 						RaycastHit hit;
-						if (Physics.Raycast(WorldManager.instance.GetDrone().GetFirePosition(), isTarget.position - WorldManager.instance.GetDrone().GetFirePosition(), out hit, 1000, WorldManager.TargetLayerMask))
+						if (Physics.Raycast(WorldManager.instance.GetDrone().GetFirePosition(), cameraTarget.position - WorldManager.instance.GetDrone().GetFirePosition(), out hit, 1000, WorldManager.TargetLayerMask))
 						{
 							fireTarget = hit.point;
 						}
@@ -534,8 +534,8 @@ using UnityStandardAssets.ImageEffects;
 					{
 						var maxLength = 1000f;
 
-						if (Physics.Raycast(WorldManager.instance.GetDrone().GetFirePosition(), WorldManager.instance.GetDrone().GetForward(), out var hitt, maxLength, WorldManager.TargetLayerMask)) {
-							maxLength = hitt.distance;
+						if (Physics.Raycast(WorldManager.instance.GetDrone().GetFirePosition(), WorldManager.instance.GetDrone().GetForward(), out var forwardHit, maxLength, WorldManager.TargetLayerMask)) {
+							maxLength = forwardHit.distance;
 						}
 
 						fireTarget = WorldManager.instance.GetDrone().GetFirePosition() + WorldManager.instance.GetDrone().GetForward() * maxLength;
@@ -563,14 +563,14 @@ using UnityStandardAssets.ImageEffects;
 						var pos = GetScreenPosition(vechicles[i].position);
 						if (pos.x >= 0 && pos.x < WorldManager.instance.droneCamera.GetCamera().pixelWidth / transform.localScale.x && pos.y >= 0 && pos.y < WorldManager.instance.droneCamera.GetCamera().pixelHeight / transform.localScale.y) {
 							// Compares squared distances in canvas units, so the limit is
-							// maxLockDistance2 (maxLockDistance squared). For example, a limit of
+							// maxLockDistanceSqr (maxLockDistance squared). For example, a limit of
 							// 50 becomes 2500, and a target 30 units right and 40 up gives 900 +
 							// 1600 = 2500, which is not under it.
 							var distance = (pos - cross.anchoredPosition).sqrMagnitude;
 							// The in-range vehicle nearest the cross wins. The loop stops early when
 							// the locked vehicle itself is found in range again.
 							if (distance < locatedDistance || foundTarget == locked) {
-								if (distance < maxLockDistance2) {
+								if (distance < maxLockDistanceSqr) {
 									foundTarget = vechicles[i].gameObject;
 									locatedDistance = distance;
 									lockerCursorRT.anchoredPosition = cross.anchoredPosition;
@@ -627,43 +627,43 @@ using UnityStandardAssets.ImageEffects;
 
 		public override void AddLabel(GameObject target, bool isEnemy = true, bool isCard = false, bool autotarget = false)
 		{
-			GameObject l = null;
+			GameObject label = null;
 			if (isEnemy)
 			{
 				if (autotarget)
 				{
-					l = Instantiate<GameObject>(autotargetLabelTpl);
+					label = Instantiate<GameObject>(autotargetLabelTpl);
 				} else
 				{
-					l = Instantiate<GameObject>(enemyLabelTpl);
+					label = Instantiate<GameObject>(enemyLabelTpl);
 				}
 			}
 			else if (!isCard)
 			{
-				l = Instantiate<GameObject>(friendLabelTpl);
+				label = Instantiate<GameObject>(friendLabelTpl);
 			} 
-			if (l != null) {
-				l.transform.SetParent(transform);
-				l.GetComponent<EnemyLabel>().target = target.transform;
-				l.SetActive(true);
+			if (label != null) {
+				label.transform.SetParent(transform);
+				label.GetComponent<EnemyLabel>().target = target.transform;
+				label.SetActive(true);
 			}
 			radar.AddTarget(target.transform, isEnemy, isCard, autotarget);
 			// Card targets get a radar mark and an optional screen label, but no TargetLabel on
 			// the object.
 			if (isCard) return;
 			
-			var tl = target.GetComponentInChildren<TargetLabel>();
-			if (tl == null) {
-				GameObject tlnew = (GameObject)Instantiate(Resources.Load("UI/TargetLabel"));
-				tlnew.transform.SetParent(target.transform);
-				tlnew.transform.localPosition = Vector3.zero;
-				tlnew.transform.localScale = Vector3.one;
-				tl = tlnew.GetComponent<TargetLabel>();
+			var targetLabel = target.GetComponentInChildren<TargetLabel>();
+			if (targetLabel == null) {
+				GameObject targetLabelObject = (GameObject)Instantiate(Resources.Load("UI/TargetLabel"));
+				targetLabelObject.transform.SetParent(target.transform);
+				targetLabelObject.transform.localPosition = Vector3.zero;
+				targetLabelObject.transform.localScale = Vector3.one;
+				targetLabel = targetLabelObject.GetComponent<TargetLabel>();
 			}
-			tl.Init();
+			targetLabel.Init();
 			// The world-space label shows for friends only. For enemies it is created and
 			// initialised, then hidden.
-			tl.gameObject.SetActive(!isEnemy);
+			targetLabel.gameObject.SetActive(!isEnemy);
 		}
 
 		public override void ShowMissionComplete()

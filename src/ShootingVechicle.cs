@@ -12,7 +12,7 @@ public class ShootingVechicle : MachineGunTower
     public bool gunRotateX;
     [Tooltip("Ось вращающееся орудия Y")]
     public bool gunRotateY;
-    private Vector3 _rotateAngle;
+    private Vector3 _aimDirection;
     private Vector3 _startRotateAngle;
     private bool _onTarget;
     private const float _ROTATESPEEDHORIZONTAL = 30.000002f;
@@ -23,7 +23,7 @@ public class ShootingVechicle : MachineGunTower
         base.Init();
 
         // Start angles are kept so that locked axes can be reset to them every frame.
-        _rotateAngle = gunRotatePoint.forward;
+        _aimDirection = gunRotatePoint.forward;
         _startRotateAngle = gunRotatePoint.localEulerAngles;
         _onTarget = false;
     }
@@ -113,8 +113,8 @@ public class ShootingVechicle : MachineGunTower
         }
 
         // Turns at most 90 degrees per second toward the target.
-        _rotateAngle = Vector3.RotateTowards(_rotateAngle, direction, Mathf.PI / 2f * Time.fixedDeltaTime, 1f);
-        gunRotatePoint.transform.forward = _rotateAngle;
+        _aimDirection = Vector3.RotateTowards(_aimDirection, direction, Mathf.PI / 2f * Time.fixedDeltaTime, 1f);
+        gunRotatePoint.transform.forward = _aimDirection;
 
         // Locked axes and roll are copied back from the start angles after rotating.
         Vector3 localAngle = gunRotatePoint.transform.localEulerAngles;

@@ -14,12 +14,12 @@ public class SwitchWeaponController :MonoBehaviour,IPointerDownHandler,IPointerU
 
 	public void Next()
 	{
-		((IFightUI)FightUi).SwitchWeapon(false);
+		FightUi.SwitchWeapon(false);
 	}
 
 	public void Prev()
 	{
-		((IFightUI)FightUi).SwitchWeapon(true);
+		FightUi.SwitchWeapon(true);
 	}
 
 	public void OnPointerDown(PointerEventData eventData)

@@ -39,42 +39,42 @@ public class TreeController : MonoBehaviour
     [ContextMenu("Replace Trees")]
     public void ReplaceTrees()
     {
-        var dictionary = new Dictionary<string, GameObject>();
+        var clonesByMeshName = new Dictionary<string, GameObject>();
         foreach (var prefab in TreePrefabs)
         {
             var clone = Instantiate(prefab);
-            dictionary.Add(clone.GetComponent<MeshFilter>().sharedMesh.name, clone);
+            clonesByMeshName.Add(clone.GetComponent<MeshFilter>().sharedMesh.name, clone);
         }
 
         var newMeshes = new List<GameObject>();
         for (int k = 0; k < transform.childCount; k++)
         {
-            var item = transform.GetChild(k).GetComponent<MeshFilter>();
+            var meshFilter = transform.GetChild(k).GetComponent<MeshFilter>();
             // Only the first word of the mesh name is compared, so "Oak Instance" matches a prefab
             // mesh named "Oak".
-            if (item == null || !dictionary.ContainsKey(item.sharedMesh.name.Split(' ')[0]))
+            if (meshFilter == null || !clonesByMeshName.ContainsKey(meshFilter.sharedMesh.name.Split(' ')[0]))
             {
                 continue;
             }
 
-            var mesh1 = Instantiate(dictionary[item.sharedMesh.name.Split(' ')[0]]);
-            mesh1.transform.position = item.transform.position;
-            mesh1.transform.eulerAngles = item.transform.eulerAngles;
-            mesh1.transform.localScale = item.transform.localScale;
-            mesh1.transform.parent = null;
-            newMeshes.Add(mesh1);
+            var replacement = Instantiate(clonesByMeshName[meshFilter.sharedMesh.name.Split(' ')[0]]);
+            replacement.transform.position = meshFilter.transform.position;
+            replacement.transform.eulerAngles = meshFilter.transform.eulerAngles;
+            replacement.transform.localScale = meshFilter.transform.localScale;
+            replacement.transform.parent = null;
+            newMeshes.Add(replacement);
         }
 
-        foreach (var mesh in dictionary.Values)
+        foreach (var clone in clonesByMeshName.Values)
         {
-            DestroyImmediate(mesh);
+            DestroyImmediate(clone);
         }
 
         // Parenting happens after the loop so the new children do not grow childCount while the
         // loop is still walking it.
-        foreach (var gameObject in newMeshes)
+        foreach (var replacement in newMeshes)
         {
-            gameObject.transform.parent = transform;
+            replacement.transform.parent = transform;
         }
     }
 }

@@ -12,7 +12,6 @@ public class TreeObject : MapActiveObject, IDestroyableEnemy
     {
         this._active = true;
         this._treeController = treeController;
-        var pos = this.position;
     }
 
     public void OnCollisionEnter(Collision collision)

@@ -89,21 +89,21 @@ public class Tutorial01Contoller : ITutorialContoller
             var waypoints = FindObjectsOfType<TutorialWaypoint>();
             // The count is taken at this moment, and progress shows how many have gone since.
             // Starting with 5 and having 2 left shows "3/5".
-            this.initialWCount = waypoints.Length;
+            this.initialWaypointCount = waypoints.Length;
             WorldManager.instance.fightUI.SetMessage(Localizator.s("tutorial_flightall") + ": " +
-                                                     (this.initialWCount - waypoints.Length) + "/" + this.initialWCount);
+                                                     (this.initialWaypointCount - waypoints.Length) + "/" + this.initialWaypointCount);
             Analytics.LogEvent("tutorial_IsPauseClosed");
             this.InvokeRepeating("CheckWaypoints", 1f, 1f);
         }
     }
 
-    int initialWCount;
+    int initialWaypointCount;
 
     void CheckWaypoints()
     {
         var waypoints = FindObjectsOfType<TutorialWaypoint>();
         WorldManager.instance.fightUI.SetMessage(Localizator.s("tutorial_flightall") + ": " +
-                                                 (this.initialWCount - waypoints.Length) + "/" + this.initialWCount);
+                                                 (this.initialWaypointCount - waypoints.Length) + "/" + this.initialWaypointCount);
         // FindObjectsOfType skips inactive objects, so a deactivated waypoint counts as reached.
         if (waypoints.Length == 0)
         {

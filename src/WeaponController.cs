@@ -17,7 +17,7 @@ public class WeaponController : MonoBehaviour
 	bool startFire = false;
 	bool startFireExpl = false;
 	float lastShot = 0f;
-	float lastSpecialShot = 0f;
+	float specialCooldownLeft = 0f;
     bool _reloading;
 
 	//launchers
@@ -30,7 +30,7 @@ public class WeaponController : MonoBehaviour
 		get 
 		{
             // Remaining cooldown as a fraction of the full special-shot interval, floored at zero.
-            float value = lastSpecialShot / WorldManager.instance.GetDrone().GetSpecialShotSpeed();
+            float value = specialCooldownLeft / WorldManager.instance.GetDrone().GetSpecialShotSpeed();
             return value > 0 ? value : 0;
 		}
 	}
@@ -110,9 +110,9 @@ public class WeaponController : MonoBehaviour
             ShotEffect(GunEffect, start);
 		}
 
-		lastSpecialShot -= Time.fixedDeltaTime;
+		specialCooldownLeft -= Time.fixedDeltaTime;
         // Plays the reload sound once, when less than 0.3 s of cooldown remains.
-        if (_reloading && lastSpecialShot < 0.3f)
+        if (_reloading && specialCooldownLeft < 0.3f)
         {
             ReloadSound();
             _reloading = false;
@@ -135,7 +135,7 @@ public class WeaponController : MonoBehaviour
     /// </summary>
     public void OnFireDownSpec(Weapons weapon, Transform target = null)
     {
-        if (lastSpecialShot > 0)
+        if (specialCooldownLeft > 0)
         {
             return;
         }
@@ -203,7 +203,7 @@ public class WeaponController : MonoBehaviour
                 break;
         }
 
-        lastSpecialShot = WorldManager.instance.GetDrone().GetSpecialShotSpeed();
+        specialCooldownLeft = WorldManager.instance.GetDrone().GetSpecialShotSpeed();
         _reloading = true;
     }
 

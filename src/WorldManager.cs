@@ -130,7 +130,7 @@ public class WorldManager : BaseManager {
 		// Fuel is charged only for scenes past index 5. The charge is capped at the fuel held, so
 		// with 3 fuel left and fuelToStart of 5 only 3 is taken, and fuel never goes negative.
 		if (Constants.currentScene > 5) {
-			float shouldAdd = Mathf.Min ((float)Constants.fuelToStart, (float)PlayerInfo.Get (PlayerInfo.Param.CurrentFuel));
+			float shouldAdd = Mathf.Min (Constants.fuelToStart, PlayerInfo.Get (PlayerInfo.Param.CurrentFuel));
 			PlayerInfo.Add (PlayerInfo.Param.CurrentFuel,  -shouldAdd );
 		}
 
@@ -289,9 +289,9 @@ public class WorldManager : BaseManager {
     {
         // Accelerometer control is the default. Joystick is used only when the "accel" pref is
         // stored as 0.
-        bool flag = !(PlayerPrefs.GetInt("accel", 1) == 0);
-        fightUI.GetJoystick().gameObject.SetActive(!flag);
-        fightUI.GetAccel().gameObject.SetActive(flag);
+        bool useAccel = !(PlayerPrefs.GetInt("accel", 1) == 0);
+        fightUI.GetJoystick().gameObject.SetActive(!useAccel);
+        fightUI.GetAccel().gameObject.SetActive(useAccel);
     }
 
     private IEnumerator HideHint() 
@@ -527,7 +527,7 @@ public class WorldManager : BaseManager {
                 // CreateCard signals "no card" with -1 in either field.
                 if (card.Key != -1 && card.Value != -1)
                 {
-                    GameObject card_Obj = Instantiate(cardObject, pos, Quaternion.identity) as GameObject;
+                    GameObject card_Obj = Instantiate(cardObject, pos, Quaternion.identity);
                     card_Obj.GetComponent<AddCard>().Init(card);
                     cards.Add(card_Obj);
                     // Always true right after Add. Every live card gets AddLabel again on each
@@ -586,7 +586,7 @@ public class WorldManager : BaseManager {
                     KeyValuePair<int, int> card = CardsWindow.CreateCard(false, false);
                     if (card.Key != -1 && card.Value != -1)
                     {
-                        GameObject card_Obj = Instantiate(cardObject, pos, Quaternion.identity) as GameObject;
+                        GameObject card_Obj = Instantiate(cardObject, pos, Quaternion.identity);
                         card_Obj.GetComponent<AddCard>().Init(card);
                         cards.Add(card_Obj);
                         if (cards.Count > 0)
@@ -680,28 +680,28 @@ public class WorldManager : BaseManager {
             {
                 droneObject = Instantiate(Resources.Load("Drone/Mech") as GameObject);
                 drone = droneObject.transform.GetOrAddComponent<IDrone>();
-                DroneController c = droneObject.GetComponent<DroneController>();
+                DroneController droneController = droneObject.GetComponent<DroneController>();
                 // Drone ids 7 and 8 pick the red and gold materials. Any other id uses the normal
                 // material.
                 if (PlayerInfo.Get("currentdrone").Equals(7f))
                 {
-                    foreach (var mesh in c.MechRenderers)
+                    foreach (var mesh in droneController.MechRenderers)
                     {
-                        mesh.material = c.RedMaterial;
+                        mesh.material = droneController.RedMaterial;
                     }
                 }
                 else if (PlayerInfo.Get("currentdrone").Equals(8f))
                 {
-                    foreach (var mesh in c.MechRenderers)
+                    foreach (var mesh in droneController.MechRenderers)
                     {
-                        mesh.material = c.GoldMaterial;
+                        mesh.material = droneController.GoldMaterial;
                     }
                 }
                 else
                 {
-                    foreach (var mesh in c.MechRenderers)
+                    foreach (var mesh in droneController.MechRenderers)
                     {
-                        mesh.material = c.NormalMaterial;
+                        mesh.material = droneController.NormalMaterial;
                     }
                 }
 
@@ -771,10 +771,10 @@ public class WorldManager : BaseManager {
     {
         if (drone != null)
         {
-            float pc = drone.MakeDamage(value);
+            float healthLeft = drone.MakeDamage(value);
             SoundManager.Play("tank_damage", false, true);
             // A remaining-health fraction of exactly 0 counts as destroyed.
-            if (pc == 0)
+            if (healthLeft == 0)
                 DroneCrashed(drone.GetPosition());
             fightUI.UpdateUI();
         }

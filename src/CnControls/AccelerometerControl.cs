@@ -39,8 +39,7 @@ namespace CnControls
 
         Vector3 getAccelerometer(Vector3 accelerator) 
         {															
-            var accel = calibrationQuaternion * accelerator;
-            return accel;
+            return calibrationQuaternion * accelerator;
         }
 
 
