@@ -23,7 +23,7 @@ public class CardsWindow : MonoBehaviour
         if (CardsScreen == null)
         {
             GameObject prefab = Resources.Load("UI/CardsScreen") as GameObject;
-            CardsScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GameObject;
+            CardsScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
             CardsScreen.name = "CardsScreen";
             CardsScreen.GetComponent<WindowCardsController>().Init();
             // The hide waits one frame so the instantiated screen finishes its own setup before it
@@ -79,7 +79,7 @@ public class CardsWindow : MonoBehaviour
             // If no slot reads 0, the previous cardN/cardNIn are kept and added again.
             for (int i = 0; i < CardsList.GetCount(); i++)
             {
-                for (int j = 0; j < 3; j++)
+                for (int j = 0; j < CardsList.GetCountCard(); j++)
                 {
                     if (CardsList.GetCard(i + 1, j + 1) == 0)
                     {
@@ -101,33 +101,30 @@ public class CardsWindow : MonoBehaviour
         
         // The drop chance starts at 20% and rises 5% for each of cards 4, 5 and 6 that is opened,
         // up to 35%.
-        float v = UnityEngine.Random.Range((float)0, (float)1);
-        float tv = 0.2f;
+        float roll = UnityEngine.Random.Range(0f, 1f);
+        float dropChance = 0.2f;
         if (CardsList.IsCardOpened(4))
         {
-            tv = tv + 0.05f;
+            dropChance = dropChance + 0.05f;
         }
         if (CardsList.IsCardOpened(5))
         {
-            tv = tv + 0.05f;
+            dropChance = dropChance + 0.05f;
         }
         if (CardsList.IsCardOpened(6))
         {
-            tv = tv + 0.05f;
+            dropChance = dropChance + 0.05f;
         }
         // A completed mission always yields a card; otherwise a roll at or above the chance yields
         // nothing.
-        if(v >= tv && missionComplete == false)
+        if(roll >= dropChance && missionComplete == false)
         {
             return new KeyValuePair<int, int>(-1, -1);
         }
 
         // The int Range maximum is exclusive: card 1..8, slot 1..3.
-        int num = UnityEngine.Random.Range(1, 9);
-        int numIn = UnityEngine.Random.Range(1, 4);
-
-        cardN = num;
-        cardNIn = numIn;
+        cardN = UnityEngine.Random.Range(1, 9);
+        cardNIn = UnityEngine.Random.Range(1, 4);
 
         // Without a completed mission the card is only rolled, not stored; the caller has to call
         // AddCard.
@@ -144,13 +141,13 @@ public class CardsWindow : MonoBehaviour
     /// </summary>
     public static bool AddCard(int cardNum, int cardNumIn)
     {
-        bool dubl = false;
+        bool isDuplicate = false;
         CardsList.SetCard(cardNum, cardNumIn);
 
         if (CardsList.GetCard(cardNum, cardNumIn) > 1)
         {
             CardsList.SetDuplicateCard(1);
-            dubl = true;
+            isDuplicate = true;
         }
         else
         {
@@ -167,7 +164,7 @@ public class CardsWindow : MonoBehaviour
         {
             PlayerInfo.Set("currentdrone", 8f);
         }
-        return dubl;
+        return isDuplicate;
     }
 
     public static KeyValuePair<int, int> GetCardNum()

@@ -23,7 +23,7 @@ public class Comic : MonoBehaviour,IBeginDragHandler,IEndDragHandler,IDragHandle
     private int _startSlidePage;
 
     private Transform _finalPageParent;
-    private int _finalPagePosition;
+    private int _finalPageSiblingIndex;
 
 	public void Init(Action onEnd)
     {
@@ -39,7 +39,7 @@ public class Comic : MonoBehaviour,IBeginDragHandler,IEndDragHandler,IDragHandle
         // The final page's parent and sibling index are saved so it can be put back after being
         // moved in among the comic pages.
         _finalPageParent = FinalPage.parent;
-        _finalPagePosition = FinalPage.transform.GetSiblingIndex();
+        _finalPageSiblingIndex = FinalPage.transform.GetSiblingIndex();
         _pagesList.Add(FinalPage);
         FinalPage.parent = _pagesList[0].parent;
 
@@ -185,7 +185,7 @@ public class Comic : MonoBehaviour,IBeginDragHandler,IEndDragHandler,IDragHandle
 
     private int SearchNearest()
     {
-       int currentPage = 0;
+       int nearest = 0;
        // Only pages within half a page width of centre count; if none, page 0 is chosen.
        float min = _pageWidth;
         
@@ -195,17 +195,17 @@ public class Comic : MonoBehaviour,IBeginDragHandler,IEndDragHandler,IDragHandle
             if (delta < min)
             {
                 min = delta;
-                currentPage = i;
+                nearest = i;
             }
         }
 
-        return currentPage;
+        return nearest;
     }
 
     private void ComicsEnd()
     {
         FinalPage.parent = _finalPageParent;
-        FinalPage.transform.SetSiblingIndex(_finalPagePosition);
+        FinalPage.transform.SetSiblingIndex(_finalPageSiblingIndex);
 
         if (OnEnd != null)
         {

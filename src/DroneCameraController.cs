@@ -51,9 +51,9 @@ public class DroneCameraController : IDroneCamera
             RaycastHit hit;
             if (drone != null && Physics.Raycast(drone.GetFirePosition(), drone.GetForward(), out hit, targetDistance, WorldManager.TargetLayerMask))
             {
-                MapActiveObject obj = hit.collider.GetComponentInParent<MapActiveObject>();
-                if (obj != null && WorldManager.instance.IsEnemy(obj.gameObject))
-                    target = obj;
+                MapActiveObject hitObject = hit.collider.GetComponentInParent<MapActiveObject>();
+                if (hitObject != null && WorldManager.instance.IsEnemy(hitObject.gameObject))
+                    target = hitObject;
             }
         }
         return target;

@@ -22,7 +22,7 @@ public class EndFuelWindow : MonoBehaviour
         if (EndFuelScreen == null)
         {
             GameObject prefab = Resources.Load("UI/FuelPopup") as GameObject;
-            EndFuelScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GameObject;
+            EndFuelScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
             EndFuelScreen.name = "FuelPopup";
             EndFuelScreen.SetActive(false);
         }

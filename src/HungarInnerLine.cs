@@ -22,19 +22,19 @@ public class HungarInnerLine : MonoBehaviour
             BuyButton.transform.position = CompletePoints[num].transform.position;
         }
         
-        var price = new Vector3(94f, -23.7f, 0f);
+        var pricePosition = new Vector3(94f, -23.7f, 0f);
         // On the last point the price label moves to the left side, x -74 instead of 94.
         if (num == CompletePoints.Length - 1)
         {
-            price = new Vector3(-74f, -23.7f, 0f);
+            pricePosition = new Vector3(-74f, -23.7f, 0f);
         }
 
         // Premium shifts the label 40 units right, e.g. 94 becomes 134.
         if (isPremium)
         {
-            price.x += 40f;
+            pricePosition.x += 40f;
         }
         
-        BuyPrice.transform.localPosition = price;
+        BuyPrice.transform.localPosition = pricePosition;
     }
 }

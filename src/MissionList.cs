@@ -12,7 +12,7 @@ public static class MissionList
 
     public static int GetCount()
     {
-        return 8;
+        return Constants.missionScenes.Length;
     }
 
     private static bool IsCompleted(int mission)

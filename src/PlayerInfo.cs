@@ -69,15 +69,15 @@ public static class PlayerInfo
 
     public static Dictionary<DroneParam, float> GetDroneInfo(bool isTutorial)
     {
-        float health = isTutorial ? 0 : Get(Param.MaxHealth);
-        float shot = isTutorial ? 0 : Get(Param.ShotSpeed);
-        float special = isTutorial ? 0 : Get(Param.SpecialShotSpeed);
+        float healthLevel = isTutorial ? 0 : Get(Param.MaxHealth);
+        float shotSpeedLevel = isTutorial ? 0 : Get(Param.ShotSpeed);
+        float specialShotSpeedLevel = isTutorial ? 0 : Get(Param.SpecialShotSpeed);
         return new Dictionary<DroneParam, float>
         {
-            { DroneParam.Health, 100f + 20f * health },
-            { DroneParam.MaxHealth, 100f + 20f * health },
-            { DroneParam.ShotSpeed, 0.2f - 0.02f * shot },
-            { DroneParam.SpecialShotSpeed, 2f - 0.2f * special }
+            { DroneParam.Health, 100f + 20f * healthLevel },
+            { DroneParam.MaxHealth, 100f + 20f * healthLevel },
+            { DroneParam.ShotSpeed, 0.2f - 0.02f * shotSpeedLevel },
+            { DroneParam.SpecialShotSpeed, 2f - 0.2f * specialShotSpeedLevel }
         };
     }
 }

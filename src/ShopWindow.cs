@@ -27,7 +27,7 @@ public class ShopWindow : MonoBehaviour {
         if (ShopScreen == null)
         {
             var prefab = Resources.Load("UI/ShopScreen") as GameObject;
-            ShopScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GameObject;
+            ShopScreen = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
             ShopScreen.name = "ShopScreen";
             ShopScreen.GetComponent<WindowShopController>().Init();
 
@@ -80,12 +80,11 @@ public class ShopWindow : MonoBehaviour {
             ShopWindow.Show(onClosed, onBuySuccess, onBuyFail);
         }
 
-        string name = "shop_open_money";
         Dictionary<string, object> pair = new Dictionary<string, object>
         {
             {"shop_stage",Constants.shopStage.ToString()},
         };
-        Analytics.LogEvent(name, pair);
+        Analytics.LogEvent("shop_open_money", pair);
     }
 
     public static void ShowPremium(System.Action onClosed = null, System.Action onBuySuccess = null, System.Action onBuyFail = null)
@@ -99,12 +98,11 @@ public class ShopWindow : MonoBehaviour {
             ShopWindow.Show(onClosed, onBuySuccess, onBuyFail);
         }
 
-        string name = "shop_open_premium";
         Dictionary<string, object> pair = new Dictionary<string, object>
         {
             {"shop_stage",Constants.shopStage.ToString()},
         };
-        Analytics.LogEvent(name, pair);
+        Analytics.LogEvent("shop_open_premium", pair);
     }
     public static void ShowFuel(System.Action onClosed = null, System.Action onBuySuccess = null, System.Action onBuyFail = null)
     {
@@ -117,12 +115,11 @@ public class ShopWindow : MonoBehaviour {
             ShopWindow.Show(onClosed, onBuySuccess, onBuyFail);
         }
 
-        string name = "shop_open_fuel";
         Dictionary<string, object> pair = new Dictionary<string, object>
         {
             {"shop_stage",Constants.shopStage.ToString()},
         };
-        Analytics.LogEvent(name, pair);
+        Analytics.LogEvent("shop_open_fuel", pair);
     }
 
     public static void InvalidateViews()
@@ -139,8 +136,7 @@ public class ShopWindow : MonoBehaviour {
         if (ShopClosed != null) ShopClosed();
         SoundManager.Play("click");
 
-        string name = "shop_close";
-        Analytics.LogEvent(name);
+        Analytics.LogEvent("shop_close");
     }
 
     /// <summary>
@@ -155,12 +151,11 @@ public class ShopWindow : MonoBehaviour {
 		PurchasesPopup.ShowComplete(MoneyList.GetAdd(BuyerManager.buyId), MoneyList.GetSprite(BuyerManager.buyId), null);
 		if (BuySuccess != null) BuySuccess ();
 
-        string name = "shop_buy";
         Dictionary<string, object> pair = new Dictionary<string, object>
         {
             {param.ToString() , MoneyList.GetAdd(BuyerManager.buyId).ToString()},
         };
-        Analytics.LogEvent(name, pair);
+        Analytics.LogEvent("shop_buy", pair);
     }
 
     public static void PackFail()

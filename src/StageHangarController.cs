@@ -159,7 +159,7 @@ public class StageHangarController : IWindow
 				PrefBuy.SetActive(true);
 			}
 				
-			var item = Instantiate(PrefObject, PrefObject.transform.position, PrefObject.transform.rotation) as GameObject;
+			var item = Instantiate(PrefObject, PrefObject.transform.position, PrefObject.transform.rotation);
             item.transform.SetParent(HangarInner.transform);
             item.name = "hangar_pref" + i;
 			item.transform.localScale = new Vector3(1f,1f,1f);
@@ -185,12 +185,11 @@ public class StageHangarController : IWindow
 
 			SoundManager.Play("upgrade");
 
-            string name = "drone_upgrade";
             Dictionary<string, object> pair = new Dictionary<string, object>
             {
                 {param.ToString() , PlayerInfo.Get(param).ToString()},
             };
-            Analytics.LogEvent(name, pair);
+            Analytics.LogEvent("drone_upgrade", pair);
         }
         else
         {

@@ -11,9 +11,9 @@ using UnityEngine.UI;
 public class StageMissionController : IWindow
 {
 	/// <summary>
-	/// missionList holds one button per mission, and each button is given the 1-based number i + 1.
+	/// missionButtons holds one button per mission, and each button is given the 1-based number i + 1.
 	/// </summary>
-	private MapMissionButton[] missionList;
+	private MapMissionButton[] missionButtons;
 	public Sprite MissionAvable;
 	public Sprite MissionLock;
 
@@ -22,13 +22,13 @@ public class StageMissionController : IWindow
 
     public override void Init()
     {
-        missionList = new MapMissionButton[MissionList.GetCount()];
+        missionButtons = new MapMissionButton[MissionList.GetCount()];
         for (int i = 0; i < MissionList.GetCount(); i++)
         {
 			// Scene children must be named mission1 to missionN, with N equal to
 			// MissionList.GetCount().
-			missionList[i] = SFun.getChildGameObject(gameObject, "mission" + (i + 1)).GetComponent<MapMissionButton>();
-			missionList[i].SetMissionNum(this, i+1);
+			missionButtons[i] = SFun.getChildGameObject(gameObject, "mission" + (i + 1)).GetComponent<MapMissionButton>();
+			missionButtons[i].SetMissionNum(this, i+1);
         }
 
 		InitViews();
@@ -36,9 +36,9 @@ public class StageMissionController : IWindow
 
     private void InitViews()
 	{
-		for(int i =0; i < missionList.Length; i++)
+		for(int i =0; i < missionButtons.Length; i++)
         {
-            missionList[i].Refresh();
+            missionButtons[i].Refresh();
         }
     }
 
@@ -53,7 +53,7 @@ public class StageMissionController : IWindow
 			WindowMainController.instance.StartButton.SetActive(true);
 			Constants.currentScene = missionNum;
 
-			_tankIconTarget = missionList[missionNum].TankPosition.position;
+			_tankIconTarget = missionButtons[missionNum].TankPosition.position;
 			// Stopping by name only works because the coroutine is also started by name; starting
 			// it by reference would make this stop do nothing.
 			StopCoroutine("MoveTankIcon");
@@ -139,9 +139,9 @@ public class StageMissionController : IWindow
 		WindowMainController.instance.HungarWarning.gameObject.SetActive(WindowMainController.instance.StageHangarController.AvaiableBuy());
 
 		// The marker is placed first, so the click that follows starts no visible move.
-		TankMapIcon.transform.position = missionList[MissionList.FirstNotDone()].TankPosition.position;
+		TankMapIcon.transform.position = missionButtons[MissionList.FirstNotDone()].TankPosition.position;
 
-		missionList[MissionList.FirstNotDone()].ButtonClick();
+		missionButtons[MissionList.FirstNotDone()].ButtonClick();
 
 		if (GameController.instance.tutor.currentTutor >= GameController.instance.tutor.maxTutor)
 		{
@@ -152,7 +152,7 @@ public class StageMissionController : IWindow
 		// completion effect only once.
 		if(MissionList.LastComplete >= 0)
 		{
-			TankMapIcon.transform.position = missionList[MissionList.LastComplete].TankPosition.position;
+			TankMapIcon.transform.position = missionButtons[MissionList.LastComplete].TankPosition.position;
 			StopCoroutine("MoveTankIcon");
 			StartCoroutine(ShowComplete(MissionList.LastComplete));
 			MissionList.LastComplete = -1;
@@ -165,9 +165,9 @@ public class StageMissionController : IWindow
 	/// </summary>
 	IEnumerator ShowComplete(int missionNum)
 	{
-		missionList[missionNum].ReadyToShowComplete();
+		missionButtons[missionNum].ReadyToShowComplete();
 		yield return new WaitForSeconds(0.5f);
-		missionList[missionNum].ShowComplete();
+		missionButtons[missionNum].ShowComplete();
 		yield return new WaitForSeconds(1.0f);
 		StopCoroutine("MoveTankIcon");
 		StartCoroutine("MoveTankIcon");

@@ -162,12 +162,12 @@ public class StageWeaponController : IWindow
 				WeaponBuyed.enabled = false;
 			}
 		 
-			GameObject obj     = Instantiate(WeaponObject, WeaponObject.transform.position, WeaponObject.transform.rotation) as GameObject;
-			obj.transform.SetParent(WeaponInner.transform);
-			obj.transform.localScale = new Vector3(1f, 1f, 1f);
+			GameObject cell     = Instantiate(WeaponObject, WeaponObject.transform.position, WeaponObject.transform.rotation);
+			cell.transform.SetParent(WeaponInner.transform);
+			cell.transform.localScale = new Vector3(1f, 1f, 1f);
 			// The "weapon_num" + index name is what the tutorial looks up, for example
 			// "weapon_num3".
-			obj.name = "weapon_num" + i;
+			cell.name = "weapon_num" + i;
 
             // This copies the loop index so each click handler keeps its own index rather than the
             // final value of i.
@@ -175,7 +175,7 @@ public class StageWeaponController : IWindow
 			// Only cells with a visible buy button get a click handler.
 			if (WeaponBuy.activeSelf == true) 
 			{
-				obj.GetComponentInChildren<Button>().onClick.AddListener(() => 
+				cell.GetComponentInChildren<Button>().onClick.AddListener(() => 
 				{ 
 					BuyWeapon(temp); 
 				});

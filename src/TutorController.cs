@@ -91,10 +91,10 @@ public class TutorController : MonoBehaviour
 	/// </summary>
 	private Vector2 SetFormsPosition(GameObject targetParent, string targetName)
 	{		
-		GameObject obj = SFun.getChildGameObject(targetParent, targetName);
-		if (obj == null) return Vector2.zero;
+		GameObject target = SFun.getChildGameObject(targetParent, targetName);
+		if (target == null) return Vector2.zero;
 
-		viewForAction = obj.GetComponent<RectTransform>();
+		viewForAction = target.GetComponent<RectTransform>();
 
 		rectObjects.Add(this.viewForAction);
 		this.siblingIdx = this.viewForAction.GetSiblingIndex();
@@ -103,8 +103,7 @@ public class TutorController : MonoBehaviour
 		this.parent = this.viewForAction.parent;
 		this.parents.Add(this.parent);
 
-		Transform parent = gameObject.transform;
-		viewForAction.transform.SetParent(parent);
+		viewForAction.transform.SetParent(gameObject.transform);
 		viewForAction.SetAsLastSibling();
 
 		// Shifts the pivot position to the rect's centre. For example, with pivot 0 and width 100

@@ -24,7 +24,7 @@ public class VideoAdNotReady : MonoBehaviour
         instance = GameObject.FindObjectOfType<VideoAdNotReady> ();
         if (instance == null) 
         {
-            var go = Instantiate (Resources.Load ("UI/VideoAdNotReady") as GameObject) as GameObject;
+            var go = Instantiate (Resources.Load ("UI/VideoAdNotReady") as GameObject);
             instance = go.GetComponent<VideoAdNotReady> ();
         }
     }

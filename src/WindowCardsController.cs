@@ -113,12 +113,12 @@ public class WindowCardsController : IWindow
             }
 
             // A set with all three cards found gets the highlight colour.
-            CardsAdv.color = (cardCounter == 3) ? FullSetColor : Color.white;
+            CardsAdv.color = (cardCounter == CardsList.GetCountCard()) ? FullSetColor : Color.white;
 
-			GameObject obj     = Instantiate(CardsObject, CardsObject.transform.position, CardsObject.transform.rotation) as GameObject;
-			obj.transform.SetParent(CardsInner.transform);
-			obj.transform.localScale     = new Vector3(1f, 1f, 1f); 	
-            obj.name = "Cards_cell" + i;
+			GameObject cell     = Instantiate(CardsObject, CardsObject.transform.position, CardsObject.transform.rotation);
+			cell.transform.SetParent(CardsInner.transform);
+			cell.transform.localScale     = new Vector3(1f, 1f, 1f); 	
+            cell.name = "Cards_cell" + i;
 		}
 
         // Integer percentage, rounded down. For example, 7 found out of 10 sets × 3 cards = 30

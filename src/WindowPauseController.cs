@@ -133,8 +133,8 @@ public class WindowPauseController : MonoBehaviour {
     {
         _accelerometerActive = !_accelerometerActive;
         PlayerPrefs.SetInt("accel", _accelerometerActive ? 1 : 0);
-        foreach (Toggle inv in accelerometerControl)
-            inv.image.sprite = _accelerometerActive ? toggleOn : toggleOff;
+        foreach (Toggle toggle in accelerometerControl)
+            toggle.image.sprite = _accelerometerActive ? toggleOn : toggleOff;
         if (!inGame)
             return;
         // Only the joystick is null-checked; GetAccel() is dereferenced without a check.
@@ -166,8 +166,8 @@ public class WindowPauseController : MonoBehaviour {
             instance = FindObjectOfType<WindowPauseController>();
             if (instance == null)
             {
-                GameObject res = Instantiate(Resources.Load("UI/PauseScreen") as GameObject) as GameObject;
-                instance = res.GetComponent<WindowPauseController>();
+                GameObject pauseScreen = Instantiate(Resources.Load("UI/PauseScreen") as GameObject);
+                instance = pauseScreen.GetComponent<WindowPauseController>();
             }
         }
 

@@ -99,9 +99,9 @@ public class WindowShopController : IWindow
         SFun.getChildGameObject(gameObject, "shop_popup_button_fuel_text").GetComponent<Text>().text = Localizator.s("shop_fuel").ToUpper();
     }
 
-    void InitV(Constants.ShopStages ss)
+    void InitV(Constants.ShopStages stage)
     {
-        MoneyList.SetStage(ss);
+        MoneyList.SetStage(stage);
         InvalidateViews();
         SoundManager.Play("click", false, true);
     }
@@ -173,23 +173,23 @@ public class WindowShopController : IWindow
         }
     }
 
-    public void BuyPack(int wp)
+    public void BuyPack(int row)
     {
         SoundManager.Play("click", false, true);
-        if (MoneyList.isVideoShow(wp))
+        if (MoneyList.isVideoShow(row))
         {
-            ShowVideo(wp);
+            ShowVideo(row);
         }
         else
         {
             // The pack id is stored statically before the purchase so the purchase callback can
             // tell which pack was bought.
-            BuyerManager.buyId = wp;
-            ShopWindow.instance.buyer.BuyMoney(wp);
+            BuyerManager.buyId = row;
+            ShopWindow.instance.buyer.BuyMoney(row);
         }
     }
 
-    void ShowVideo(int wp)
+    void ShowVideo(int row)
     {
         // When no ad is loaded, the player sees the not-ready popup and nothing is granted.
         if (AdData.isVideoAdReady)
@@ -203,31 +203,31 @@ public class WindowShopController : IWindow
                     {
                         // The reward is granted inside the ad callback, so it is only paid after
                         // the video finishes.
-                        PlayerInfo.Add(PlayerInfo.Param.Money, MoneyList.GetAdd(wp));
+                        PlayerInfo.Add(PlayerInfo.Param.Money, MoneyList.GetAdd(row));
                         ShopWindow.instance.buyer.SetValues(false);
                         Dictionary<string, object> param = new Dictionary<string, object>();
                         // The current level is logged only outside a battle, when GameController
                         // is absent.
                         if (GameController.instance == null)
-                            param.Add("current_level", Constants.missionScenes[Constants.currentScene].ToString());
+                            param.Add("current_level", Constants.missionScenes[Constants.currentScene]);
                         for (int l = 0; l < MissionList.GetCount(); l++)
-                            param.Add(Constants.missionScenes[l].ToString(), MissionList.GetState(l).ToString());
+                            param.Add(Constants.missionScenes[l], MissionList.GetState(l).ToString());
                         Analytics.LogEvent("shop_video_money", param);
-                        PurchasesPopup.ShowComplete(MoneyList.GetAdd(wp), MoneyList.GetSprite(wp), null);
+                        PurchasesPopup.ShowComplete(MoneyList.GetAdd(row), MoneyList.GetSprite(row), null);
                     });
                     break;
                 case Constants.ShopStages.Fuel:
                     AdData.ShowVideoAd("add_fuel", (item) =>
                     {
-                        PlayerInfo.Add(PlayerInfo.Param.CurrentFuel, MoneyList.GetAdd(wp));
+                        PlayerInfo.Add(PlayerInfo.Param.CurrentFuel, MoneyList.GetAdd(row));
                         ShopWindow.instance.buyer.SetValues(true);
                         Dictionary<string, object> param = new Dictionary<string, object>();
                         if (GameController.instance == null)
-                            param.Add("current_level", Constants.missionScenes[Constants.currentScene].ToString());
+                            param.Add("current_level", Constants.missionScenes[Constants.currentScene]);
                         for (int l = 0; l < MissionList.GetCount(); l++)
-                            param.Add(Constants.missionScenes[l].ToString(), MissionList.GetState(l).ToString());
+                            param.Add(Constants.missionScenes[l], MissionList.GetState(l).ToString());
                         Analytics.LogEvent("shop_video_fuel", param);
-                        PurchasesPopup.ShowComplete(MoneyList.GetAdd(wp), MoneyList.GetSprite(wp), null);
+                        PurchasesPopup.ShowComplete(MoneyList.GetAdd(row), MoneyList.GetSprite(row), null);
                     });
                     break;
             }

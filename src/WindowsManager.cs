@@ -142,7 +142,7 @@ public class WindowsManager : BaseManager
                 {
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     for (int l = 0; l < MissionList.GetCount(); l++)
-                        param.Add(Constants.missionScenes[l].ToString(), MissionList.GetState(l).ToString());
+                        param.Add(Constants.missionScenes[l], MissionList.GetState(l).ToString());
                     Analytics.LogEvent("fuel_end", param);
                     EndFuelWindow.Show();
                     return;
@@ -204,7 +204,7 @@ public class WindowsManager : BaseManager
             {
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 for (int l = 0; l < MissionList.GetCount(); l++)
-                    param.Add(Constants.missionScenes[l].ToString(), MissionList.GetState(l).ToString());
+                    param.Add(Constants.missionScenes[l], MissionList.GetState(l).ToString());
                 Analytics.LogEvent("fuel_end", param);
                 EndFuelWindow.Show();
                 return;
