@@ -22,7 +22,7 @@ namespace UnityEngine.UI
         float fill = 1f;
 
         public Sprite sprite { get; set; }
-        public float fillAmount { get => fill; set => fill = Mathf.Clamp(value, 0f, 1f); }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
     public class Selectable : MonoBehaviour

@@ -73,11 +73,11 @@ namespace UnityEngine
                 }
             }
             bool active = !b.destroyed && go.activeInHierarchy;
-            if (active && b.isEnabled && !b.isOn) {
-                b.isOn = true;
+            if (active && b.isEnabled && !b.enableSent) {
+                b.enableSent = true;
                 Send(b, "OnEnable");
-            } else if (!(active && b.isEnabled) && b.isOn) {
-                b.isOn = false;
+            } else if (!(active && b.isEnabled) && b.enableSent) {
+                b.enableSent = false;
                 Send(b, "OnDisable");
             }
             if (!active) coroutines.FindAll(c => c.owner == (object)b).ForEach(c => c.Stop());
@@ -96,8 +96,8 @@ namespace UnityEngine
             List<Component> comps = root != null
                 ? root.Walk(true).SelectMany(g => g.components).ToList()
                 : new List<Component> { (Component)obj };
-            foreach (Behaviour b in comps.OfType<Behaviour>().Where(b => b.isOn)) {
-                b.isOn = false;
+            foreach (Behaviour b in comps.OfType<Behaviour>().Where(b => b.enableSent)) {
+                b.enableSent = false;
                 Send(b, "OnDisable");
             }
             foreach (Behaviour b in comps.OfType<Behaviour>().Where(b => b.awoken)) Send(b, "OnDestroy");
@@ -147,7 +147,7 @@ namespace UnityEngine
                 for (bool any = true; any;) {
                     any = false;
                     foreach (MonoBehaviour m in live.ToArray()) {
-                        if (m.isOn && !m.started && !m.destroyed) {
+                        if (m.enableSent && !m.started && !m.destroyed) {
                             m.started = any = true;
                             Send(m, "Start");
                         }
@@ -175,7 +175,7 @@ namespace UnityEngine
 
         static void Each(string message) {
             foreach (MonoBehaviour m in live.ToArray()) {
-                if (m.isOn && m.started && !m.destroyed) Send(m, message);
+                if (m.enableSent && m.started && !m.destroyed) Send(m, message);
             }
         }
 

@@ -101,7 +101,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         internal bool isEnabled = true;
-        internal bool awoken, isOn, started;
+        internal bool awoken, enableSent, started;
 
         public bool enabled {
             get => isEnabled;

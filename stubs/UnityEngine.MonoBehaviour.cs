@@ -18,16 +18,16 @@ namespace UnityEngine
             Engine.invokes.RemoveAll(p => p.owner == (object)this);
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Start(routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => StartRoutine(routine, null);
 
         public Coroutine StartCoroutine(string methodName) {
             MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
-            if (m != null) return Start((IEnumerator)m.Invoke(this, null), methodName);
+            if (m != null) return StartRoutine((IEnumerator)m.Invoke(this, null), methodName);
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
             return null;
         }
 
-        Coroutine Start(IEnumerator routine, string methodName) {
+        Coroutine StartRoutine(IEnumerator routine, string methodName) {
             if (!owner.inScene || !owner.activeInHierarchy) {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;

@@ -123,7 +123,7 @@ namespace UnityEngine
         static void Notify(Collider a, Collider b, string phase, Vector3 point) {
             bool trigger = a.isTrigger || b.isTrigger;
             foreach ((Collider self, Collider other) in new[] { (a, b), (b, a) }) {
-                object arg = trigger ? other : (object)new Collision { collider = other, contacts = new[] { new ContactPoint { point = point } } };
+                object arg = trigger ? other : new Collision { collider = other, contacts = new[] { new ContactPoint { point = point } } };
                 string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
                 Rigidbody body = self.attachedRigidbody;
                 Engine.SendToAll(self.gameObject, message, arg);

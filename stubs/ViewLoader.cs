@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     internal static class ViewLoader
     {
-        static Type[] components;
+        static Type[] componentTypes;
 
         /// <summary>The root objects of the view, not yet in the scene.</summary>
         internal static GameObject[] Build(string text, string source) {
@@ -89,17 +89,17 @@ namespace UnityEngine
 
         /// <summary>A component class by name: the global namespace first, then any namespace.</summary>
         static Type FindType(string name) {
-            if (components == null) {
+            if (componentTypes == null) {
                 try {
                     AppDomain.CurrentDomain.Load("Game");
                 } catch (System.IO.IOException) {
                 }
                 Assembly stubs = typeof(Component).Assembly;
-                components = AppDomain.CurrentDomain.GetAssemblies()
+                componentTypes = AppDomain.CurrentDomain.GetAssemblies()
                     .Where(a => a == stubs || a.GetReferencedAssemblies().Any(r => r.Name == stubs.GetName().Name))
                     .SelectMany(a => a.GetTypes()).Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
             }
-            return components.FirstOrDefault(t => t.FullName == name) ?? components.FirstOrDefault(t => t.Name == name && !t.IsNested);
+            return componentTypes.FirstOrDefault(t => t.FullName == name) ?? componentTypes.FirstOrDefault(t => t.Name == name && !t.IsNested);
         }
 
         /// <summary>Sets the first member of that name on the object or its components; returns its owner.</summary>

@@ -20,7 +20,7 @@ public class TutorialTests {
         Constants.currentScene = scene;
         WindowsManager.currentWindow = Constants.Window.Game;
         SceneManager.LoadScene(Constants.missionScenes[scene]);
-        Host.Run(0.02f);
+        Host.Run(Time.fixedDeltaTime);
         ui = Object.FindObjectOfType<FightUIController>();
     }
 
